@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AI : MonoBehaviour {
+    void Start() {
+    }
+
+    void Update() {
+    }
+}
