@@ -5,7 +5,6 @@ using System.Linq;
 using InControl;
 using System;
 using PriveTro;
-using Teams;
 
 public class WinState : MonoBehaviour
 {
@@ -37,6 +36,8 @@ public class WinState : MonoBehaviour
         Tutorial = 4,
         Juggernaut = 5,
         Soccer,
+        FFA,
+        CTF,
     }
 
     [System.Serializable()]

@@ -1,0 +1,5 @@
+// Scene 0, the menu (placeholder until built).
+public static class MenuScene
+{
+	public static void Build() { }
+}

@@ -1,0 +1,43 @@
+// Test helper: a fresh run of the game as the example host plays it.
+using System;
+using System.IO;
+using System.Reflection;
+using InControl;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Harness
+{
+	/// <summary>
+	/// Puts every static of the game back to its first value (as a new start of the program would),
+	/// sets the host up with its own settings file, and loads the scene.
+	/// </summary>
+	public static string Fresh(int scene = 0, string prefs = null)
+	{
+		foreach (Type t in typeof(Global).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters)
+				continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly)
+					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer != null)
+				t.TypeInitializer.Invoke(null, null);
+		}
+		prefs = prefs ?? Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid() + ".prefs");
+		Host.Setup(prefs);
+		UnityEngine.Random.InitState(1);
+		Host.Load(scene);
+		return prefs;
+	}
+
+	public static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
+
+	/// <summary>A private field of a script, read the way the game keeps it.</summary>
+	public static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+	}
+}
