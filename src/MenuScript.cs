@@ -1995,8 +1995,7 @@ public class MenuScript : MonoBehaviour
             return;
         }
 
-        // Y here is read from the shared per-slot array, not from the parameters.
-        if (buttonPressed(triActive)) //Reset to default
+        if (playerThatPressedOptions2.Action4) //Reset to default
         {
             Global.ResetGameMods();
             Global.ResetAudioOptions();
@@ -2175,6 +2174,7 @@ public class MenuScript : MonoBehaviour
                     {
                         animated.soundEffects[1].Play();
                         optionsSelectorPos = 0;
+                        moveID[playerThatPressedOptions2.menuID] = -1;
                         Transition(menuIndex, 101);
                     }
                     else if (optionsSelectorPos == 3)
@@ -2650,6 +2650,7 @@ public class MenuScript : MonoBehaviour
                         animated.soundEffects[1].Play();
                         Transition(menuIndex, 102);
                         optionsSelectorPos = 0;
+                        moveID[playerThatPressedOptions2.menuID] = -1;
                     }
                 }
             }

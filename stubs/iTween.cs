@@ -12,23 +12,9 @@ using UnityEngine;
 /// </summary>
 public class iTween : MonoBehaviour
 {
-    /// <summary>Easing curves. MoveTo without "easetype" uses easeOutExpo.</summary>
+    /// <summary>Easing curves. MoveTo without "easetype" moves linearly.</summary>
     public enum EaseType
     {
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
-        easeInCubic,
-        easeOutCubic,
-        easeInOutCubic,
-        easeInSine,
-        easeOutSine,
-        easeInOutSine,
-        easeInExpo,
-        easeOutExpo,
-        easeInOutExpo,
-        easeInCirc,
-        easeOutCirc,
         easeInOutCirc,
         linear
     }
@@ -40,7 +26,8 @@ public class iTween : MonoBehaviour
     }
 
     const float DefaultTime = 1f;
-    const EaseType DefaultEase = EaseType.easeOutExpo;
+    const float TimeTolerance = 0.0001f;
+    const EaseType DefaultEase = EaseType.linear;
 
     Kind kind;
     bool isLocal;
@@ -85,7 +72,7 @@ public class iTween : MonoBehaviour
 
     /// <summary>
     /// Moves target to "position" (a Vector3; its localPosition when "islocal" is true) over "time"
-    /// seconds (default 1) along "easetype" (default easeOutExpo). When done the object is exactly
+    /// seconds (default 1) along "easetype" (default linear). When done the object is exactly
     /// at "position" and "oncomplete" (a method name) is sent with "oncompleteparams" to
     /// "oncompletetarget" (default target). A MoveTo already running on target is left running.
     /// </summary>
@@ -181,7 +168,9 @@ public class iTween : MonoBehaviour
             return;
         }
         elapsed += Time.deltaTime;
-        if (elapsed >= duration)
+        // The tolerance keeps float sums of frame times (12 frames of 1/60 s for 0.2 s) from
+        // costing an extra frame.
+        if (elapsed + TimeTolerance >= duration)
         {
             Finish();
             return;
@@ -248,48 +237,6 @@ public class iTween : MonoBehaviour
         double y;
         switch (type)
         {
-            case EaseType.easeInQuad:
-                y = x * x;
-                break;
-            case EaseType.easeOutQuad:
-                y = 1 - (1 - x) * (1 - x);
-                break;
-            case EaseType.easeInOutQuad:
-                y = x < 0.5 ? 2 * x * x : 1 - 2 * (1 - x) * (1 - x);
-                break;
-            case EaseType.easeInCubic:
-                y = x * x * x;
-                break;
-            case EaseType.easeOutCubic:
-                y = 1 - Math.Pow(1 - x, 3);
-                break;
-            case EaseType.easeInOutCubic:
-                y = x < 0.5 ? 4 * x * x * x : 1 - 4 * Math.Pow(1 - x, 3);
-                break;
-            case EaseType.easeInSine:
-                y = 1 - Math.Cos(x * Math.PI / 2);
-                break;
-            case EaseType.easeOutSine:
-                y = Math.Sin(x * Math.PI / 2);
-                break;
-            case EaseType.easeInOutSine:
-                y = (1 - Math.Cos(x * Math.PI)) / 2;
-                break;
-            case EaseType.easeInExpo:
-                y = Math.Pow(2, 10 * (x - 1));
-                break;
-            case EaseType.easeOutExpo:
-                y = 1 - Math.Pow(2, -10 * x);
-                break;
-            case EaseType.easeInOutExpo:
-                y = x < 0.5 ? Math.Pow(2, 20 * x - 10) / 2 : 1 - Math.Pow(2, 10 - 20 * x) / 2;
-                break;
-            case EaseType.easeInCirc:
-                y = 1 - Math.Sqrt(1 - x * x);
-                break;
-            case EaseType.easeOutCirc:
-                y = Math.Sqrt(1 - (1 - x) * (1 - x));
-                break;
             case EaseType.easeInOutCirc:
                 y = x < 0.5
                     ? (1 - Math.Sqrt(1 - 4 * x * x)) / 2

@@ -12,9 +12,10 @@ public static class Harness
 {
 	/// <summary>
 	/// Puts every static of the game back to its first value (as a new start of the program would),
-	/// sets the host up with its own settings file, and loads the scene.
+	/// sets the host up with its own settings file, runs before (for a test to set Global as an
+	/// earlier scene would have left it), and loads the scene.
 	/// </summary>
-	public static string Fresh(int scene = 0, string prefs = null)
+	public static string Fresh(int scene = 0, string prefs = null, Action before = null)
 	{
 		foreach (Type t in typeof(Global).Assembly.GetTypes())
 		{
@@ -24,13 +25,28 @@ public static class Harness
 				if (!f.IsLiteral && !f.IsInitOnly)
 					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 			if (t.TypeInitializer != null)
-				t.TypeInitializer.Invoke(null, null);
+				Rerun(t.TypeInitializer);
 		}
 		prefs = prefs ?? Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid() + ".prefs");
 		Host.Setup(prefs);
 		UnityEngine.Random.InitState(1);
+		if (before != null)
+			before();
 		Host.Load(scene);
 		return prefs;
+	}
+
+	/// <summary>
+	/// Runs a static initializer again (reflection's TypeInitializer.Invoke does nothing once the
+	/// type has been initialized).
+	/// </summary>
+	static void Rerun(ConstructorInfo cctor)
+	{
+		System.Reflection.Emit.DynamicMethod dm = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, cctor.Module, true);
+		System.Reflection.Emit.ILGenerator il = dm.GetILGenerator();
+		il.Emit(System.Reflection.Emit.OpCodes.Call, cctor);
+		il.Emit(System.Reflection.Emit.OpCodes.Ret);
+		dm.Invoke(null, null);
 	}
 
 	public static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }

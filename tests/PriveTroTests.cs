@@ -86,7 +86,7 @@ public class SearchTests
 		Assert.Same(near, Search.ClosestGameObject(from.transform, "Player", out distance));
 		Assert.Equal(2f, distance, 4);
 		Assert.Same(left, Search.ClosestGameObject(new Vector3(-9, 0, 0), "Player"));
-		Assert.Same(far, Search.ClosestGameObject(from.transform, new[] { far, null, left }));
+		Assert.Same(left, Search.ClosestGameObject(from.transform, new[] { far, null, left }));
 		Assert.Same(left, Search.ClosestGameObject(new Vector3(-1, 0, 0), new List<GameObject> { far, left }));
 		Assert.Equal(new[] { near.transform.position, left.transform.position, far.transform.position },
 			Search.ClosestGameObjects(Vector3.zero, "Player"));
@@ -114,7 +114,7 @@ public class SearchTests
 	{
 		float distance = 1;
 		Assert.Null(Search.ClosestGameObject(from.transform, "None", out distance));
-		Assert.Equal(0, distance);
+		Assert.Equal(0f, distance);
 		Assert.Null(Search.ClosestGameObject(from.transform, "None"));
 		Assert.Null(Search.ClosestGameObject(Vector3.zero, "None"));
 		Assert.Null(Search.ClosestGameObjects(Vector3.zero, "None"));

@@ -396,6 +396,9 @@ namespace UnityEngine
 
 		static void MarkDestroyed(GameObject go)
 		{
+			// A child already went with its parent.
+			if (go.destroyed)
+				return;
 			foreach (Transform child in go.transform.children.ToArray())
 				MarkDestroyed(child.gameObject);
 			foreach (Component c in go.components)
