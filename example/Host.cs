@@ -107,7 +107,7 @@ public static class Host
 		return null;
 	}
 
-	/// <summary>One object: active, position, material, text and playing clips.</summary>
+	/// <summary>One object: active, position, material, text, playing clips and particles.</summary>
 	public static string Show(string name)
 	{
 		GameObject go = FindAny(name);
@@ -130,6 +130,9 @@ public static class Host
 					playing.Add(s.name);
 			sb.Append(" playing=[").Append(string.Join(", ", playing)).Append(']');
 		}
+		ParticleSystem ps = go.GetComponent<ParticleSystem>();
+		if (ps != null)
+			sb.Append(" particles=").Append(ps.isPlaying ? "playing" : "stopped");
 		return sb.Append('\n').ToString();
 	}
 

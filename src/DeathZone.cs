@@ -28,7 +28,7 @@ public class DeathZone : MonoBehaviour {
 	
 	void Start ()
 	{
-		deadly = false;
+		deadly = mode == Options.constant;
 	}
 	
 	void Update ()
@@ -62,8 +62,6 @@ public class DeathZone : MonoBehaviour {
 			if (winScript.gameType == WinState.GameType.TDM) {
 				winScript.Score(90, dashScript.team);
 			}
-			// assignedPLayer is 1-based here, so subtract one for the index RemovePlayer takes.
-			winScript.RemovePlayer(dashScript.assignedPLayer-1);
 			dashScript.Kill();
 		}
 	}
@@ -79,7 +77,6 @@ public class DeathZone : MonoBehaviour {
 			if (winScript.gameType == WinState.GameType.TDM) {
 				winScript.Score(90, dashScript.team);
 			}
-			winScript.RemovePlayer(dashScript.assignedPLayer-1);
 			dashScript.Kill();
 		}
 	}

@@ -329,6 +329,15 @@ public class WinState : MonoBehaviour
             }
             catch { }
         }
+        // A player slot with no pad at all is not playing either.
+        for (int i = 0; i < playersInScene.Count; i++)
+        {
+            if (!Global.playingPlayers[i] && !deactivateController.Contains(playersInScene[i]))
+            {
+                playersInScene[i].GetComponent<DashAndBlock>().DisablePlayer();
+                deactivateController.Add(playersInScene[i]);
+            }
+        }
 
         //Remove the players that don't exist.
         RemovePlayer(deactivateController);
