@@ -314,7 +314,7 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = engineType || (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false);
+					bool serialized = engineType || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
 					if (serialized && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 						f.SetValue(dst, CopyValue(f.GetValue(src), map));
 				}
@@ -357,7 +357,7 @@ namespace UnityEngine
 					copy.Add(e.Key, CopyValue(e.Value, map));
 				return copy;
 			}
-			if (type.IsSerializable || type.Namespace == "UnityEngine")
+			if (type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace == "UnityEngine")
 			{
 				object copy = Activator.CreateInstance(type, true);
 				CopyFields(value, copy, map);
