@@ -40,12 +40,7 @@ namespace UnityEngine
 		/// <summary>Clears every scene object, coroutine, time and input; for tests and a new run.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray())
-				MarkDestroyed(go);
-			objects.Clear();
-			coroutines.Clear();
-			pendingDestroy.Clear();
-			Physics.Reset();
+			ClearScene();
 			Input.Reset();
 			Time.Reset();
 			levelToLoad = -1;
@@ -59,12 +54,7 @@ namespace UnityEngine
 			Action builder;
 			if (!Scenes.TryGetValue(index, out builder))
 				throw new ArgumentException("Scene " + index + " is not in the build.");
-			foreach (GameObject go in objects.ToArray())
-				MarkDestroyed(go);
-			objects.Clear();
-			coroutines.Clear();
-			pendingDestroy.Clear();
-			Physics.Reset();
+			ClearScene();
 			Time.LevelLoaded();
 			Application.loadedLevel = index;
 			Out.WriteLine("[level " + index + " loaded]");
@@ -79,6 +69,16 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in objects.ToArray())
 				AwakeObject(go, false);
+		}
+
+		static void ClearScene()
+		{
+			foreach (GameObject go in objects.ToArray())
+				MarkDestroyed(go);
+			objects.Clear();
+			coroutines.Clear();
+			pendingDestroy.Clear();
+			Physics.Reset();
 		}
 
 		/// <summary>

@@ -191,23 +191,18 @@ namespace UnityEngine
 		/// <summary>The highest top of a solid box under the moving box that the move reaches.</summary>
 		internal static float? Floor(GameObject self, Bounds moving, float bottom, float newBottom)
 		{
-			float? best = null;
-			foreach (BoxCollider box in Live<BoxCollider>())
-			{
-				if (box.isTrigger || box.gameObject == self)
-					continue;
-				Bounds s = box.bounds;
-				if (!OverlapXZ(moving, s))
-					continue;
-				float top = s.max.y;
-				if (bottom >= top - 0.01f && newBottom <= top && (!best.HasValue || top > best.Value))
-					best = top;
-			}
-			return best;
+			return Surface(self, moving, bottom, newBottom, true);
 		}
 
+		/// <summary>The lowest underside of a solid box above the moving box that the move reaches.</summary>
 		internal static float? Ceiling(GameObject self, Bounds moving, float top, float newTop)
 		{
+			return Surface(self, moving, top, newTop, false);
+		}
+
+		static float? Surface(GameObject self, Bounds moving, float edge, float newEdge, bool down)
+		{
+			float sign = down ? 1 : -1;
 			float? best = null;
 			foreach (BoxCollider box in Live<BoxCollider>())
 			{
@@ -216,9 +211,9 @@ namespace UnityEngine
 				Bounds s = box.bounds;
 				if (!OverlapXZ(moving, s))
 					continue;
-				float under = s.min.y;
-				if (top <= under + 0.01f && newTop >= under && (!best.HasValue || under < best.Value))
-					best = under;
+				float face = down ? s.max.y : s.min.y;
+				if (sign * (edge - face) >= -0.01f && sign * (newEdge - face) <= 0 && (!best.HasValue || sign * (face - best.Value) > 0))
+					best = face;
 			}
 			return best;
 		}
