@@ -119,7 +119,6 @@ public static class ArenaScene
 	{
 		GameObject cam = Tagged(Kit.Obj("Main Camera", null, 0, 1, -20), "MainCamera");
 		Camera c = Kit.Add<Camera>(cam);
-		c.orthographic = true;
 		c.orthographicSize = 14;
 		Kit.Add<CameraAdjuster>(cam);
 

@@ -30,7 +30,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
 		public Material material { get { return mMaterial; } set { mMaterial = value; } }
-		public Material sharedMaterial { get { return mMaterial; } set { mMaterial = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -57,7 +56,7 @@ namespace UnityEngine
 		public void Clear() { }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Once = 1, Loop = 2 }
 
 	public sealed class AnimationState
 	{
@@ -233,9 +232,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
-		public float fieldOfView = 60;
 
 		/// <summary>The enabled camera on an active object tagged MainCamera.</summary>
 		public static Camera main

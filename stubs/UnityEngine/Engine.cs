@@ -476,8 +476,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(co => co.owner == owner); }
-
 		static void Resume(Coroutine co)
 		{
 			if (!coroutines.Contains(co))

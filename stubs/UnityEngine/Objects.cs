@@ -44,7 +44,6 @@ namespace UnityEngine
 		{
 			return Engine.Clone(original, position, rotation);
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 
 		/// <summary>Destroyed at the end of the frame (after t seconds when given).</summary>
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
@@ -76,7 +75,6 @@ namespace UnityEngine
 		{
 			get { return activeSelf && !destroyed && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeSelf; } }
 
 		public void SetActive(bool value)
 		{
@@ -108,15 +106,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (c is T && !c.destroyed)
 					return c as T;
-			return null;
-		}
-
-		public Component GetComponent(Type type)
-		{
-			CheckAlive();
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-					return c;
 			return null;
 		}
 
@@ -207,7 +196,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : class { CheckAlive(); return gameObject.GetComponent<T>(); }
 		public Component GetComponent(string typeName) { CheckAlive(); return gameObject.GetComponent(typeName); }
-		public Component GetComponent(Type type) { CheckAlive(); return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName, null); }
@@ -235,9 +223,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args));
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -303,12 +288,6 @@ namespace UnityEngine
 		{
 			get { return mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation; }
 			set { mLocalRotation = (mParent == null ? value.Normalized() : Quaternion.Inverse(mParent.rotation) * value.Normalized()); }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 local)

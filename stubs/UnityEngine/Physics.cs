@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 
 	[Flags]
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -82,7 +82,6 @@ namespace UnityEngine
 		}
 
 		public bool isGrounded { get { return (flags & CollisionFlags.Below) != 0; } }
-		public CollisionFlags collisionFlags { get { return flags; } }
 		public Vector3 velocity { get { return mVelocity; } }
 
 		/// <summary>Moves by motion; a downward move stops on top of a solid box, which grounds it.</summary>
@@ -123,26 +122,18 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public float mass = 1;
 		public float drag;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
+		/// <summary>An impulse changes the velocity at once; a force acts for one frame.</summary>
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			switch (mode)
-			{
-				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
-				case ForceMode.Acceleration: velocity += force * Engine.FrameTime; break;
-				default: velocity += force / mass * Engine.FrameTime; break;
-			}
+			velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Engine.FrameTime;
 		}
 
 		internal void Step(float dt)
 		{
-			if (isKinematic || dt <= 0)
+			if (dt <= 0)
 				return;
 			if (useGravity)
 				velocity += Physics.gravity * dt;

@@ -13,11 +13,9 @@ namespace UnityEngine
 		static float mTimeScale = 1;
 
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
 		/// <summary>Scaled game time since the run began.</summary>
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 
 		/// <summary>0 pauses scaled time; Update still runs.</summary>
@@ -29,7 +27,6 @@ namespace UnityEngine
 			deltaTime = Engine.FrameTime * mTimeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
-			realtimeSinceStartup += Engine.FrameTime;
 		}
 
 		internal static void LevelLoaded() { timeSinceLevelLoad = 0; }
@@ -40,7 +37,6 @@ namespace UnityEngine
 			deltaTime = 0;
 			time = 0;
 			timeSinceLevelLoad = 0;
-			realtimeSinceStartup = 0;
 			frameCount = 0;
 		}
 	}
@@ -85,9 +81,7 @@ namespace UnityEngine
 				wanted.Remove(key);
 		}
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && before.Contains(key); }
 
 		internal static void NextFrame()
 		{
@@ -106,7 +100,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Engine.Log("ERROR: " + (message == null ? "Null" : message.ToString())); }
 	}
 
