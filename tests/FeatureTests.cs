@@ -258,6 +258,8 @@ public class FeatureTests
 		Match.Place(1, GameObject.Find(zone).transform.position.x, -1);
 		Host.Wait(0.2f);
 		Assert.Equal(!kills, Match.P(1).activeInHierarchy);
+		// A zone's kill is one death.
+		Assert.Equal(kills ? 1 : 0, Harness.Find<WinState>("WinState").playerDeaths[0]);
 	}
 
 	[Fact]
