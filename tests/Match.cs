@@ -49,7 +49,8 @@ public static class Match
 		return win;
 	}
 
-	static void Tap(int pad, string control, float value = 1, float after = 0.6f)
+	/// <summary>One press (held 0.1 s), then time for the move lock or the screen's clip to end.</summary>
+	public static void Tap(int pad, string control, float value = 1, float after = 0.6f)
 	{
 		Host.Pad(pad, control, value);
 		Host.Wait(0.1f);

@@ -22,14 +22,7 @@ public class MenuTests : IDisposable
 	static bool Playing(string name, string clip) { return Harness.Find<Animation>(name).IsPlaying(clip); }
 	static bool Sparkling(int player) { return Host.FindAny("P" + player + "Char").transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>().isPlaying; }
 
-	/// <summary>One press (held 0.1 s), then time for the move lock or the screen's clip to end.</summary>
-	static void Tap(int pad, string control, float value = 1, float after = 0.6f)
-	{
-		Host.Pad(pad, control, value);
-		Host.Wait(0.1f);
-		Host.Pad(pad, control, 0);
-		Host.Wait(after);
-	}
+	static void Tap(int pad, string control, float value = 1, float after = 0.6f) { Match.Tap(pad, control, value, after); }
 
 	static void Hold(int pad, string control, float value, float seconds)
 	{
