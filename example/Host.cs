@@ -75,15 +75,6 @@ public static class Host
 		Engine.Run(seconds);
 	}
 
-	/// <summary>Holds a control for a few frames, then lets it go: one press.</summary>
-	public static void Press(int pad, string control, float value = 1)
-	{
-		Pad(pad, control, value);
-		Wait(0.1f);
-		Pad(pad, control, 0);
-		Wait(0.1f);
-	}
-
 	/// <summary>The screen's words: every active TextMesh with text, by object name, and GUI labels.</summary>
 	public static string Show()
 	{

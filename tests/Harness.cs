@@ -10,6 +10,23 @@ using Xunit;
 
 public static class Harness
 {
+	/// <summary>The engine's log (Debug.Log, level loads) since the last Fresh.</summary>
+	public static readonly StringWriter Log = new FailOnError();
+
+	/// <summary>The engine logs a script's exception as an ERROR line and goes on; a test fails there.</summary>
+	sealed class FailOnError : StringWriter
+	{
+		public override void WriteLine(string value)
+		{
+			base.WriteLine(value);
+			if (value.StartsWith("ERROR:"))
+				throw new Xunit.Sdk.XunitException(value);
+		}
+	}
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void CaptureTheLog() { Engine.Out = Log; }
+
 	/// <summary>
 	/// Puts every static of the game back to its first value (as a new start of the program would),
 	/// sets the host up with its own settings file, runs before (for a test to set Global as an
@@ -27,6 +44,7 @@ public static class Harness
 			if (t.TypeInitializer != null)
 				Rerun(t.TypeInitializer);
 		}
+		Log.GetStringBuilder().Clear();
 		prefs = prefs ?? Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid() + ".prefs");
 		Host.Setup(prefs);
 		UnityEngine.Random.InitState(1);

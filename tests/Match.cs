@@ -35,7 +35,7 @@ public static class Match
 			Host.Wait(Engine.FrameTime);
 		for (int r = Array.IndexOf(MapScenes, scene); r > 0; r--)
 			Tap(1, "LeftStickX", 1, 0.4f);
-		Host.Press(1, "Action1");
+		Tap(1, "Action1", after: 0.1f);
 		for (int i = 0; i < 300 && Application.loadedLevel == 0; i++)
 			Host.Wait(Engine.FrameTime);
 		return Harness.Find<WinState>("WinState");
@@ -50,11 +50,16 @@ public static class Match
 	}
 
 	/// <summary>One press (held 0.1 s), then time for the move lock or the screen's clip to end.</summary>
-	public static void Tap(int pad, string control, float value = 1, float after = 0.6f)
+	public static void Tap(int pad, string control, float value = 1, float after = 0.6f) { Tap(new[] { pad }, control, value, after); }
+
+	/// <summary>The same press on several pads at once.</summary>
+	public static void Tap(int[] pads, string control, float value = 1, float after = 0.6f)
 	{
-		Host.Pad(pad, control, value);
+		foreach (int p in pads)
+			Host.Pad(p, control, value);
 		Host.Wait(0.1f);
-		Host.Pad(pad, control, 0);
+		foreach (int p in pads)
+			Host.Pad(p, control, 0);
 		Host.Wait(after);
 	}
 

@@ -51,11 +51,11 @@ public class MatchTests
 		Assert.Contains("Player: Xian Yu\nPoints: 0\nPlayer: Ceto\nPoints: 0\nPlayer: Lazarus\nPoints: 0\n", Show());
 
 		// Players join with A; the screen closes once the three have joined.
-		Host.Press(1, "Action1");
+		Match.Tap(1, "Action1", after: 0.1f);
 		Assert.True(Host.FindAny("Pl1").GetComponent<Renderer>().enabled);
 		Assert.False(Playing("Tutorial", "TutBack"));
-		Host.Press(2, "Action1");
-		Host.Press(3, "Action1");
+		Match.Tap(2, "Action1", after: 0.1f);
+		Match.Tap(3, "Action1", after: 0.1f);
 		Assert.True(Playing("Tutorial", "TutBack"));
 
 		// 3-2-1-FIGHT, and only then can the players move.
@@ -120,20 +120,20 @@ public class MatchTests
 
 		// A block: shield up for a second, then a second of cooldown.
 		Host.Wait(1);
-		Host.Press(1, "LeftBumper");
+		Match.Tap(1, "LeftBumper", after: 0.1f);
 		Assert.True(p1.isBlocking());
 		Assert.NotNull(Host.FindAny("XianYuShield(Clone)"));
 		Host.Wait(1);
 		Assert.False(p1.isBlocking());
-		Host.Press(1, "Action3");
+		Match.Tap(1, "Action3", after: 0.1f);
 		Assert.False(p1.isBlocking());
 		Host.Wait(1);
-		Host.Press(1, "Action3");
+		Match.Tap(1, "Action3", after: 0.1f);
 		Assert.True(p1.isBlocking());
 		Host.Wait(1.5f);
 
 		// A taunt on the ground holds the player for two seconds.
-		Host.Press(1, "Action4");
+		Match.Tap(1, "Action4", after: 0.1f);
 		Assert.True(p1.IsTauntung());
 		Assert.NotNull(Host.FindAny("XianYuTaunt(Clone)"));
 		x = Match.At(1).x;
@@ -147,7 +147,7 @@ public class MatchTests
 
 		// Start pauses (nothing moves), A resumes, Start again and B quits to the menu.
 		WinState win = Harness.Find<WinState>("WinState");
-		Host.Press(2, "Command");
+		Match.Tap(2, "Command", after: 0.1f);
 		Assert.True(win.paused);
 		Assert.Equal(0, Time.timeScale);
 		x = Match.At(1).x;
@@ -155,11 +155,11 @@ public class MatchTests
 		Host.Wait(0.5f);
 		Assert.Equal(x, Match.At(1).x);
 		Host.Pad(1, "LeftStickX", 0);
-		Host.Press(1, "Action1");
+		Match.Tap(1, "Action1", after: 0.1f);
 		Assert.False(win.paused);
 		Assert.Equal(1, Time.timeScale);
-		Host.Press(1, "Command");
-		Host.Press(1, "Action2");
+		Match.Tap(1, "Command", after: 0.1f);
+		Match.Tap(1, "Action2", after: 0.1f);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(new bool[4], Global.playingPlayers);
@@ -206,7 +206,7 @@ public class MatchTests
 		Match.Place(1, -3, -7);
 		Match.Place(2, 0, -7);
 		Host.Wait(0.1f);
-		Host.Press(2, "LeftBumper");
+		Match.Tap(2, "LeftBumper", after: 0.1f);
 		Match.Dash(1, 1, 0, 0.3f);
 		Assert.True(Match.At(1).x < -5);
 		Assert.False(Gone(2));
@@ -500,9 +500,9 @@ public class MatchTests
 		Assert.Equal(new Vector3(-3.6f, -5, -10.8f), message.position);
 		Assert.True(win.paused && win.Error);
 		Assert.Equal(0, Time.timeScale);
-		Host.Press(1, "Command");
+		Match.Tap(1, "Command", after: 0.1f);
 		Assert.True(win.paused);
-		Host.Press(1, "Action1");
+		Match.Tap(1, "Action1", after: 0.1f);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(new bool[4], Global.playingPlayers);

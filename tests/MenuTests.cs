@@ -98,16 +98,16 @@ public class MenuTests : IDisposable
 
 		Renderer mustache = Harness.Find<Renderer>("Mustache1");
 		for (int i = 0; i < 3; i++)
-			Host.Press(1, "Action2");
+			Tap(1, "Action2", after: 0.1f);
 		Assert.False(mustache.enabled);
-		Host.Press(1, "Action2");
+		Tap(1, "Action2", after: 0.1f);
 		Assert.True(mustache.enabled);
 		Assert.True(mustache.GetComponent<ParticleSystem>().isPlaying);
-		Host.Press(1, "Action2");
+		Tap(1, "Action2", after: 0.1f);
 		Assert.False(mustache.enabled);
 		Assert.Equal("PRESS", Text("PressXText"));
 
-		Host.Press(1, "Action4");
+		Tap(1, "Action4", after: 0.1f);
 		Assert.Equal("", Text("PressXText"));
 		Assert.True(Playing("MainMenu", "MainMenuBGOpen"));
 
@@ -141,7 +141,7 @@ public class MenuTests : IDisposable
 		Assert.True(Harness.Find<Renderer>("CrossButton").enabled);
 
 		Tap(1, "Action4");
-		Host.Press(1, "Action1");
+		Tap(1, "Action1", after: 0.1f);
 		Assert.True(Playing("Options", "OptionsOpen"));
 		Assert.Equal(40, Menu.MenuIndex);
 	}
@@ -156,7 +156,7 @@ public class MenuTests : IDisposable
 		Assert.Contains("THANK YOU FOR PLAYING", Text("CreditsText"));
 		Assert.True(Playing("CreditsText", "CreditsText"));
 
-		Host.Press(1, "Action2");
+		Tap(1, "Action2", after: 0.1f);
 		Assert.False(Playing("CreditsText", "CreditsText"));
 		Assert.Equal(-172.53f, Host.FindAny("CreditsText").transform.position.y, 2);
 		Assert.True(Playing("MainMenu", "MainMenuBGOpen"));
@@ -192,7 +192,7 @@ public class MenuTests : IDisposable
 		Tap(1, "Action1");
 		Assert.Equal("ON", Text("OptionTutorialValue"));
 
-		// Y on the options screen reads MenuScript.triActive, which nothing fills yet.
+		// Y restores the defaults.
 		Tap(1, "Action4");
 		Assert.Equal("90%", Text("OptionMasterValue"));
 		Assert.Equal("75%", Text("OptionMusicValue"));
@@ -204,7 +204,7 @@ public class MenuTests : IDisposable
 	{
 		ToOptions();
 		Up();
-		Host.Press(1, "Action1");
+		Tap(1, "Action1", after: 0.1f);
 		Assert.True(Playing("GameplayOptions", "GameplayOpen"));
 		Host.Wait(0.4f);
 		string[] rows = { "GameplayJumpValue", "GameplayDashValue", "GameplayDashCooldownValue", "GameplayBlockBashValue", "GameplayGravityValue" };
@@ -252,7 +252,7 @@ public class MenuTests : IDisposable
 		Global.GameModifier mods = Global.gameMods;
 		Assert.Equal(new[] { 21, 2, 11, 4, 16 }, new[] { mods.CHScoreTW, mods.KOTHScoreTW, mods.DMScoreTW, mods.TDMScoreTW, mods.SOCScoreTW });
 
-		Host.Press(1, "Action2");
+		Tap(1, "Action2", after: 0.1f);
 		Assert.True(Playing("ScoreOptions", "GameModesClose"));
 		Host.Wait(0.5f);
 		Assert.Equal(101, Menu.MenuIndex);
@@ -325,7 +325,7 @@ public class MenuTests : IDisposable
 
 		Right();
 		Right();
-		Host.Press(1, "Action1");
+		Tap(1, "Action1", after: 0.1f);
 		Assert.True(Playing("TransitionDarkener", "TransitionDarkenerClose"));
 		Assert.True(Harness.Find<AudioSource>("MenuMusic").volume < .675f);
 		WaitForLevel();

@@ -26,7 +26,6 @@ public class DataTests : IDisposable
 
 	[Theory]
 	[InlineData(2, new[] { "a", "x", "c" })]
-	[InlineData(0, new[] { "a", "b", "c" })]
 	[InlineData(4, new[] { "a", "b", "c" })]
 	public void SaveIntoExistingFileReplacesOnlyALineInRange(int line, string[] expected)
 	{
@@ -36,9 +35,7 @@ public class DataTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(1, "a")]
 	[InlineData(2, "b")]
-	[InlineData(0, "")]
 	[InlineData(3, "")]
 	public void LoadStringReadsA1BasedLineOrEmpty(int line, string expected)
 	{

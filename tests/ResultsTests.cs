@@ -144,10 +144,10 @@ public class ResultsTests
 		// same map loads again with the same players.
 		Results(s, two);
 		Host.Attach(1);
-		Host.Press(1, "Action3");
+		Match.Tap(1, "Action3", after: 0.1f);
 		Host.Wait(1);
 		Assert.Equal(5, Application.loadedLevel);
-		Host.Press(1, "Action3");
+		Match.Tap(1, "Action3", after: 0.1f);
 		Assert.True(Obj("Music").GetComponent<AudioSource>().volume < 1);
 		Leave();
 		Assert.Equal(2, Application.loadedLevel);
@@ -158,7 +158,7 @@ public class ResultsTests
 		Results(s, two);
 		Host.Attach(2);
 		Host.Wait(1);
-		Host.Press(2, "Action2");
+		Match.Tap(2, "Action2", after: 0.1f);
 		Leave();
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(new bool[4], Global.playingPlayers);
@@ -173,8 +173,8 @@ public class ResultsTests
 		Host.Attach(1);
 		Host.Attach(3);
 		Host.Wait(1);
-		Host.Press(3, "Action4");
-		Host.Press(1, "Action2");
+		Match.Tap(3, "Action4", after: 0.1f);
+		Match.Tap(1, "Action2", after: 0.1f);
 		Leave();
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.True(Global.playNewMap);
