@@ -10,10 +10,9 @@ using Xunit;
 
 public static class Harness
 {
-	/// <summary>The engine's log (Debug.Log, level loads) since the last Fresh.</summary>
+	/// <summary>The engine's log since the last Fresh; a script's exception (an ERROR line) fails the test there.</summary>
 	public static readonly StringWriter Log = new FailOnError();
 
-	/// <summary>The engine logs a script's exception as an ERROR line and goes on; a test fails there.</summary>
 	sealed class FailOnError : StringWriter
 	{
 		public override void WriteLine(string value)
@@ -23,9 +22,6 @@ public static class Harness
 				throw new Xunit.Sdk.XunitException(value);
 		}
 	}
-
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void CaptureTheLog() { Engine.Out = Log; }
 
 	/// <summary>
 	/// Puts every static of the game back to its first value (as a new start of the program would),
@@ -44,6 +40,7 @@ public static class Harness
 			if (t.TypeInitializer != null)
 				Rerun(t.TypeInitializer);
 		}
+		Engine.Out = Log;
 		Log.GetStringBuilder().Clear();
 		prefs = prefs ?? Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid() + ".prefs");
 		Host.Setup(prefs);

@@ -36,8 +36,7 @@ public static class Match
 		for (int r = Array.IndexOf(MapScenes, scene); r > 0; r--)
 			Tap(1, "LeftStickX", 1, 0.4f);
 		Tap(1, "Action1", after: 0.1f);
-		for (int i = 0; i < 300 && Application.loadedLevel == 0; i++)
-			Host.Wait(Engine.FrameTime);
+		Leave();
 		return Harness.Find<WinState>("WinState");
 	}
 
@@ -47,6 +46,14 @@ public static class Match
 		WinState win = Play(scene, pads, false, options);
 		Host.Wait(5);
 		return win;
+	}
+
+	/// <summary>Runs frames until another level has loaded, for at most that many seconds.</summary>
+	public static void Leave(float seconds = 5)
+	{
+		int from = Application.loadedLevel;
+		for (int i = 0; i < seconds * 60 && Application.loadedLevel == from; i++)
+			Host.Wait(Engine.FrameTime);
 	}
 
 	/// <summary>One press (held 0.1 s), then time for the move lock or the screen's clip to end.</summary>

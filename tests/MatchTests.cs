@@ -16,8 +16,7 @@ public class MatchTests
 
 	static void WaitForLevel(int level, float seconds)
 	{
-		for (int i = 0; i < seconds * 60 && Application.loadedLevel != level; i++)
-			Host.Wait(Engine.FrameTime);
+		Match.Leave(seconds);
 		Assert.Equal(level, Application.loadedLevel);
 	}
 

@@ -3,6 +3,7 @@
 // they rest on.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -74,12 +75,6 @@ public class MenuTests : IDisposable
 		Tap(1, "Action1");
 		Tap(2, "Action1");
 		Tap(1, "Action4", after: 1f);
-	}
-
-	static void WaitForLevel()
-	{
-		for (int i = 0; i < 180 && Application.loadedLevel == 0; i++)
-			Host.Wait(1f / 60);
 	}
 
 	[Fact]
@@ -219,7 +214,7 @@ public class MenuTests : IDisposable
 			Assert.Equal(i % 2 == 0 ? "105%" : "95%", Text(rows[i]));
 		}
 		Global.GameModifier mods = Global.gameMods;
-		Assert.Equal(new[] { 1.05f, .95f, 1.05f, .95f, 1.05f }, new[] { mods.jumpHeight, mods.dashLength, mods.dashCD, mods.blockBash, mods.gravity }, new FloatNear());
+		Assert.Equal(new[] { 1.05f, .95f, 1.05f, .95f, 1.05f }, new[] { mods.jumpHeight, mods.dashLength, mods.dashCD, mods.blockBash, mods.gravity }.Select(v => (float)Math.Round(v, 4)));
 		Down();
 		Right();
 		Assert.Equal("ON", Text("GameplayFlippedValue"));
@@ -328,7 +323,7 @@ public class MenuTests : IDisposable
 		Tap(1, "Action1", after: 0.1f);
 		Assert.True(Playing("TransitionDarkener", "TransitionDarkenerClose"));
 		Assert.True(Harness.Find<AudioSource>("MenuMusic").volume < .675f);
-		WaitForLevel();
+		Match.Leave(3);
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(2, Global.playingMap);
 		Assert.Equal(1, Global.currentMapIndex);
@@ -408,7 +403,7 @@ public class MenuTests : IDisposable
 		Right();
 		Assert.Equal("TEAM DEATHMATCH", Text("MapGameTypeName"));
 		Tap(1, "Action1", after: 0);
-		WaitForLevel();
+		Match.Leave(3);
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.Equal(new[] { 0, 1 }, new[] { Global.playerTeams[0], Global.playerTeams[1] });
 		Assert.Equal(new[] { 1, 1 }, Global.playerAmountTeams);
@@ -453,11 +448,5 @@ public class MenuTests : IDisposable
 		Assert.False(Global.showTut);
 		Assert.True(Global.gameMods.flipped);
 		Assert.Equal(9, Global.gameMods.DMScoreTW);
-	}
-
-	class FloatNear : System.Collections.Generic.IEqualityComparer<float>
-	{
-		public bool Equals(float a, float b) { return Math.Abs(a - b) < 1e-4f; }
-		public int GetHashCode(float f) { return 0; }
 	}
 }

@@ -44,13 +44,6 @@ public class ResultsTests
 		return holders.ToArray();
 	}
 
-	/// <summary>Runs frames until the results load another level (at most 3 s).</summary>
-	static void Leave()
-	{
-		for (int i = 0; i < 180 && Application.loadedLevel == 5; i++)
-			Engine.Step();
-	}
-
 	[Fact]
 	public void R1_TableAvatarsPodiumByPointsAndTheCrownOnTheTopScorer()
 	{
@@ -149,7 +142,7 @@ public class ResultsTests
 		Assert.Equal(5, Application.loadedLevel);
 		Match.Tap(1, "Action3", after: 0.1f);
 		Assert.True(Obj("Music").GetComponent<AudioSource>().volume < 1);
-		Leave();
+		Match.Leave(3);
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(two, Global.playingPlayers);
 		Assert.Equal(3, Global.playerScores[0, 3]);
@@ -159,7 +152,7 @@ public class ResultsTests
 		Host.Attach(2);
 		Host.Wait(1);
 		Match.Tap(2, "Action2", after: 0.1f);
-		Leave();
+		Match.Leave(3);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(new bool[4], Global.playingPlayers);
 		Assert.Equal(new int[4, 4], Global.playerScores);
@@ -175,7 +168,7 @@ public class ResultsTests
 		Host.Wait(1);
 		Match.Tap(3, "Action4", after: 0.1f);
 		Match.Tap(1, "Action2", after: 0.1f);
-		Leave();
+		Match.Leave(3);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.True(Global.playNewMap);
 		Assert.Same(Host.Pads[2], Global.playerThatPressedSelectNewMap);
