@@ -19,7 +19,7 @@ public class AndroidMenuController
 
 	public AndroidMenuController(MenuScript menuScript){
 		this.menuScript = menuScript;
-		controllers = new List<InputDevice>();
+		controllers = Global.playNewMap ? new List<InputDevice>(Global.inputDevices) : new List<InputDevice>();
 		InputManager.OnDeviceDetached+=InputManager_OnDeviceDetached;
 		InputManager.OnActiveDeviceChanged+=InputManager_OnActiveDeviceChanged;
 		InputManager.OnDeviceAttached+=InputManager_OnDeviceAttached;
@@ -107,7 +107,7 @@ public class AndroidMenuController
 		}else if(menuScript.MenuIndex == 3) //map screen
 		{
 			foreach(InputDevice a in controllers){
-				menuScript.MapScreenTick(a.LeftStickX,a.Action1,a.Action4,a.menuID);
+				menuScript.MapScreenTick(a.LeftStickX,a.Action1,a.Action4,controllers.IndexOf(a));
 			}
 		}else if(menuScript.MenuIndex == 20) //credits screen
 		{

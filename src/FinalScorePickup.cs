@@ -132,8 +132,7 @@ public class FinalScorePickup : MonoBehaviour {
 					}
 				}
 			}
-			// Players not in the match are hidden but stay in the arrays and still take part in
-			// the sorts below.
+			// Players not in the match are hidden and sort last below.
 			if(!Global.playingPlayers[i]){
 				animated.players[i].SetActive(false);
 			}
@@ -141,7 +140,7 @@ public class FinalScorePickup : MonoBehaviour {
 
 		// sorting by the points in the forst slot
 		Array.Sort (playerScores, delegate(PlayerScore x, PlayerScore y) { 
-			return x.points.CompareTo(y.points); });
+			return x.isPlaying != y.isPlaying ? x.isPlaying.CompareTo(y.isPlaying) : x.points.CompareTo(y.points); });
 
 		// inverting the sort, so we have the first element equal to the highest score
 		Array.Reverse (playerScores);
@@ -161,7 +160,7 @@ public class FinalScorePickup : MonoBehaviour {
 		}
 		// sorting by the ratios of the players
 		Array.Sort (playerScores, delegate(PlayerScore x, PlayerScore y) { 
-			return x.ratio.CompareTo(y.ratio); });
+			return x.isPlaying != y.isPlaying ? x.isPlaying.CompareTo(y.isPlaying) : x.ratio.CompareTo(y.ratio); });
 
 		// inverting the sort, so we have the first element equal to the highest ration
 		Array.Reverse (playerScores);
@@ -178,7 +177,7 @@ public class FinalScorePickup : MonoBehaviour {
 
 		// sort by deaths
 		Array.Sort (playerScores, delegate(PlayerScore x, PlayerScore y) { 
-			return x.deaths.CompareTo(y.deaths); });
+			return x.isPlaying != y.isPlaying ? x.isPlaying.CompareTo(y.isPlaying) : x.deaths.CompareTo(y.deaths); });
 
 		// inverting the sort, so we have the first element equal to the most deaths
 		Array.Reverse (playerScores);
@@ -208,7 +207,7 @@ public class FinalScorePickup : MonoBehaviour {
 
 		// sort by blocks
 		Array.Sort (playerScores, delegate(PlayerScore x, PlayerScore y) { 
-			return x.blocks.CompareTo(y.blocks); });
+			return x.isPlaying != y.isPlaying ? x.isPlaying.CompareTo(y.isPlaying) : x.blocks.CompareTo(y.blocks); });
 
 		// inverting the sort, so we have the first element equal to the most blocks
 		Array.Reverse (playerScores);
@@ -237,7 +236,7 @@ public class FinalScorePickup : MonoBehaviour {
 
 		// sort by jumps
 		Array.Sort (playerScores, delegate(PlayerScore x, PlayerScore y) { 
-			return x.jumps.CompareTo(y.jumps); });
+			return x.isPlaying != y.isPlaying ? x.isPlaying.CompareTo(y.isPlaying) : x.jumps.CompareTo(y.jumps); });
 
 		// inverting the sort, so we have the first element equal to the most jumps
 		Array.Reverse (playerScores);

@@ -71,7 +71,8 @@ public static class Global
     public static bool showTut = true;
     public static bool playNewMap = false;
     /// <summary>
-    /// Unsigned count per player slot, incremented by PlayerJump and cleared by Reset.
+    /// Unsigned count per player slot, incremented by PlayerJump and cleared by Reset and at the
+    /// start of each match.
     /// </summary>
     public static uint[] playerJumps = new uint[4];
 

@@ -306,6 +306,7 @@ public class MenuScript : MonoBehaviour
         Global.gameMods.KOTHScoreTW = PlayerPrefs.GetInt("KOTHScore", 3);
         Global.gameMods.DMScoreTW = PlayerPrefs.GetInt("DMScore", 10);
         Global.gameMods.TDMScoreTW = PlayerPrefs.GetInt("TDMScore", 5);
+        Global.gameMods.SOCScoreTW = PlayerPrefs.GetInt("SOCScore", 15);
 
         // The loaded values are written out unchanged, so the keys exist after the first run.
         PlayerPrefs.Save();
@@ -333,6 +334,7 @@ public class MenuScript : MonoBehaviour
         animated.gotonpsOptionsMenuValues[1].text = "" + Global.gameMods.KOTHScoreTW;
         animated.gotonpsOptionsMenuValues[2].text = "" + Global.gameMods.DMScoreTW;
         animated.gotonpsOptionsMenuValues[3].text = "" + Global.gameMods.TDMScoreTW;
+        animated.gotonpsOptionsMenuValues[4].text = "" + Global.gameMods.SOCScoreTW;
 
         manipulator = GameObject.Find("AudioManipulator").GetComponent<AudioManipulator>();
 
@@ -503,6 +505,7 @@ public class MenuScript : MonoBehaviour
     {
         LoadGameModVals();
         SetGameMods();
+        manipulator.EditValues(Global.audioValues);
 
         animated.optionsMenuValues[0].text = "" + Mathf.RoundToInt(Global.audioValues[0] * 100) + "%";
         animated.optionsMenuValues[1].text = "" + Mathf.RoundToInt(Global.audioValues[1] * 100) + "%";
@@ -520,6 +523,7 @@ public class MenuScript : MonoBehaviour
         animated.gotonpsOptionsMenuValues[1].text = "" + Global.gameMods.KOTHScoreTW;
         animated.gotonpsOptionsMenuValues[2].text = "" + Global.gameMods.DMScoreTW;
         animated.gotonpsOptionsMenuValues[3].text = "" + Global.gameMods.TDMScoreTW;
+        animated.gotonpsOptionsMenuValues[4].text = "" + Global.gameMods.SOCScoreTW;
 
         PlayerPrefs.SetFloat("AudioMaster", Global.audioValues[0]);
         PlayerPrefs.SetFloat("AudioMusic", Global.audioValues[1]);
@@ -538,6 +542,7 @@ public class MenuScript : MonoBehaviour
         PlayerPrefs.SetInt("KOTHScore", Global.gameMods.KOTHScoreTW);
         PlayerPrefs.SetInt("DMScore", Global.gameMods.DMScoreTW);
         PlayerPrefs.SetInt("TDMScore", Global.gameMods.TDMScoreTW);
+        PlayerPrefs.SetInt("SOCScore", Global.gameMods.SOCScoreTW);
 
         PlayerPrefs.Save();
     }
@@ -1745,6 +1750,7 @@ public class MenuScript : MonoBehaviour
             PlayerPrefs.SetInt("KOTHScore", Global.gameMods.KOTHScoreTW);
             PlayerPrefs.SetInt("DMScore", Global.gameMods.DMScoreTW);
             PlayerPrefs.SetInt("TDMScore", Global.gameMods.TDMScoreTW);
+            PlayerPrefs.SetInt("SOCScore", Global.gameMods.SOCScoreTW);
 
             PlayerPrefs.Save();
 
@@ -1988,6 +1994,7 @@ public class MenuScript : MonoBehaviour
             PlayerPrefs.SetInt("KOTHScore", Global.gameMods.KOTHScoreTW);
             PlayerPrefs.SetInt("DMScore", Global.gameMods.DMScoreTW);
             PlayerPrefs.SetInt("TDMScore", Global.gameMods.TDMScoreTW);
+            PlayerPrefs.SetInt("SOCScore", Global.gameMods.SOCScoreTW);
 
             PlayerPrefs.Save();
 
@@ -3085,6 +3092,7 @@ public class MenuScript : MonoBehaviour
         gotonpsOptionsValues[1] = Global.gameMods.KOTHScoreTW;
         gotonpsOptionsValues[2] = Global.gameMods.DMScoreTW;
         gotonpsOptionsValues[3] = Global.gameMods.TDMScoreTW;
+        gotonpsOptionsValues[4] = Global.gameMods.SOCScoreTW;
     }
 
     /// <summary>
@@ -3381,6 +3389,7 @@ public class MenuScript : MonoBehaviour
             animated.TitleScreenDarkener.Play("TitleScreenDarkener");
             // The device that asked for a new map becomes the map chooser.
             playerThatPressedOptions2 = Global.playerThatPressedSelectNewMap;
+            playerThatPressedOptions2.menuID = playerThatPressedOptions2.playerIndex;
             animated.controlBar1.Play("BarsFadeIn");
             animated.controlBar2.Play("BarsFadeIn");
             animated.PressXText.text = string.Empty;

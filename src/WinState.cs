@@ -284,6 +284,7 @@ public class WinState : MonoBehaviour
         //This is the score system
         //Set the place for the scoreboard
         Global.playerScores = new int[4, 4];
+        Global.playerJumps = new uint[4];
         playerAmount = playersInScene.Count;
         //Instantly resets the player positions.
         ReSpawnAll(true);
@@ -319,7 +320,7 @@ public class WinState : MonoBehaviour
                     playersInScene[device.playerIndex].GetComponent<AvatarManager>().ChangeAvatar(Global.avatars[device.playerIndex]);
 
                     //Bind controllers
-                    playersInScene[device.playerIndex].GetComponent<DashAndBlock>().AssignPlayer(Global.inputDevices[device.playerIndex]);
+                    playersInScene[device.playerIndex].GetComponent<DashAndBlock>().AssignPlayer(device);
                 }   
                 else
                 {

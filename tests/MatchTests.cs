@@ -1,7 +1,9 @@
 // The match scenes: jobs G1-G9 and G11 of PLAN.md, each reached through the menu with scripted
 // pads (Match.Play), then the rules they rest on. Players are placed by position to keep the
 // fights short; every action goes through the pads.
+using System.Collections.Generic;
 using System.Linq;
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +75,20 @@ public class MatchTests
 		float x = Match.At(1).x;
 		Host.Wait(0.5f);
 		Assert.True(Match.At(1).x > x + 2);
+	}
+
+	[Fact]
+	public void EachPlayerIsBoundToHisOwnPad_WhateverTheOrderOfTheList()
+	{
+		Harness.Fresh(2, before: () =>
+		{
+			Global.playingPlayers = new[] { true, true, false, false };
+			Host.Pads[1].playerIndex = 1;
+			Global.inputDevices = new List<InputDevice> { Host.Pads[1], Host.Pads[0] };
+		});
+		Host.Wait(Engine.FrameTime);
+		Assert.Same(Host.Pads[0], Match.Db(1).MyInputDevice);
+		Assert.Same(Host.Pads[1], Match.Db(2).MyInputDevice);
 	}
 
 	[Fact]

@@ -187,11 +187,13 @@ public class MenuTests : IDisposable
 		Tap(1, "Action1");
 		Assert.Equal("ON", Text("OptionTutorialValue"));
 
-		// Y restores the defaults.
+		// Y restores the defaults, heard at once.
 		Tap(1, "Action4");
 		Assert.Equal("90%", Text("OptionMasterValue"));
 		Assert.Equal("75%", Text("OptionMusicValue"));
 		Assert.Equal("50%", Text("OptionEffectsValue"));
+		Assert.Equal(.9f * .75f, music.volume, 3);
+		Assert.Equal(.9f * .5f, voice.volume, 3);
 	}
 
 	[Fact]
@@ -246,6 +248,9 @@ public class MenuTests : IDisposable
 		}
 		Global.GameModifier mods = Global.gameMods;
 		Assert.Equal(new[] { 21, 2, 11, 4, 16 }, new[] { mods.CHScoreTW, mods.KOTHScoreTW, mods.DMScoreTW, mods.TDMScoreTW, mods.SOCScoreTW });
+		Tap(1, "Action4");
+		Assert.Equal(new[] { "20", "15" }, new[] { Text("ScoreCrystalHuntValue"), Text("ScoreSoccerValue") });
+		Assert.Equal(15, Global.gameMods.SOCScoreTW);
 
 		Tap(1, "Action2", after: 0.1f);
 		Assert.True(Playing("ScoreOptions", "GameModesClose"));
@@ -298,6 +303,7 @@ public class MenuTests : IDisposable
 		ToMapSelect();
 		Assert.Equal("LION'S DEN", Text("MapName"));
 		Right();
+		Right(2);
 		Assert.Equal("BAMBOO FOREST", Text("MapName"));
 		Assert.Equal("DEATHMATCH", Text("MapGameTypeName"));
 		Assert.Equal(new[] { "Thumbnail1", "Thumbnail2", "Thumbnail3" }, new[] { Mat("LeftMap"), Mat("SelectedMap"), Mat("RightMap") });
@@ -432,6 +438,9 @@ public class MenuTests : IDisposable
 		Down();
 		Down();
 		Left();
+		Down();
+		Down();
+		Right();
 		Tap(1, "Action2");
 		Tap(1, "Action2");
 		Tap(1, "Action2");
@@ -439,14 +448,16 @@ public class MenuTests : IDisposable
 		Assert.Equal(.95f, PlayerPrefs.GetFloat("AudioMaster", 0), 3);
 		Assert.Equal("false", PlayerPrefs.GetString("ShowTut", ""));
 		Assert.Equal(9, PlayerPrefs.GetInt("DMScore", 0));
+		Assert.Equal(16, PlayerPrefs.GetInt("SOCScore", 0));
 
 		Harness.Fresh(0, prefs);
 		Host.Wait(0.1f);
 		Assert.Equal(new[] { "95%", "75%", "50%", "OFF" }, new[] { Text("OptionMasterValue"), Text("OptionMusicValue"), Text("OptionEffectsValue"), Text("OptionTutorialValue") });
-		Assert.Equal(new[] { "105%", "ON", "9" }, new[] { Text("GameplayJumpValue"), Text("GameplayFlippedValue"), Text("ScoreDeathmatchValue") });
+		Assert.Equal(new[] { "105%", "ON", "9", "16" }, new[] { Text("GameplayJumpValue"), Text("GameplayFlippedValue"), Text("ScoreDeathmatchValue"), Text("ScoreSoccerValue") });
 		Assert.Equal(.95f * .75f, Harness.Find<AudioSource>("MenuMusic").volume, 3);
 		Assert.False(Global.showTut);
 		Assert.True(Global.gameMods.flipped);
 		Assert.Equal(9, Global.gameMods.DMScoreTW);
+		Assert.Equal(16, Global.gameMods.SOCScoreTW);
 	}
 }

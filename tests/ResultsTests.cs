@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,10 @@ public class ResultsTests
 			Global.playingGametype = mode;
 			Global.playerTeams = teams ?? new[] { 0, 0, 1, 1 };
 			Global.playingMap = 2;
+			// The menu hands on the four pads in their slots.
+			for (int i = 0; i < 4; i++)
+				Host.Pads[i].playerIndex = i;
+			Global.inputDevices = new List<InputDevice>(Host.Pads);
 			Global.avatars = new[] { AvatarManager.avatarType.Squid, AvatarManager.avatarType.Bat,
 				AvatarManager.avatarType.Lion, AvatarManager.avatarType.NewPanda };
 		});
@@ -68,6 +73,17 @@ public class ResultsTests
 		Assert.Empty(Holders("BestKD"));
 		Assert.Equal(new[] { 1 }, Holders("MostDeaths"));
 		Assert.Equal(new[] { 3 }, Holders("MostBlocks"));
+	}
+
+	[Fact]
+	public void PlayersNotInTheMatchTakeNoCrownOrEmblem()
+	{
+		// Two-player soccer won by blue: the hidden slots 3 and 4 (team blue) carry blue's points.
+		Results(new[,] { { 0, 0, 0, 3 }, { 2, 0, 0, 5 }, { 0, 0, 0, 5 }, { 0, 0, 0, 5 } }, new[] { true, true, false, false },
+			mode: WinState.GameType.Soccer, teams: new[] { 0, 1, 1, 1 });
+		Assert.Equal(new[] { 2 }, Holders("Crown"));
+		// The two players tie on no deaths and the leader holds the crown: nobody.
+		Assert.Empty(Holders("MostDeaths"));
 	}
 
 	[Fact]
@@ -135,7 +151,7 @@ public class ResultsTests
 
 		// X during the fade-in is ignored; after it, the music fades out with the screen and the
 		// same map loads again with the same players.
-		Results(s, two);
+		Results(s, two, jumps: new uint[] { 4, 3, 0, 0 });
 		Host.Attach(1);
 		Match.Tap(1, "Action3", after: 0.1f);
 		Host.Wait(1);
@@ -146,6 +162,9 @@ public class ResultsTests
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(two, Global.playingPlayers);
 		Assert.Equal(3, Global.playerScores[0, 3]);
+		// The replay counts its own jumps: only the landing on its spawn points.
+		Host.Wait(Engine.FrameTime);
+		Assert.Equal(new uint[] { 1, 1, 0, 0 }, Global.playerJumps);
 
 		// B: the match is forgotten, back to the menu.
 		Results(s, two);
@@ -178,5 +197,25 @@ public class ResultsTests
 		MenuScript menu = Harness.Find<MenuScript>("Menu");
 		Assert.Equal(3, Harness.Field<int>(menu, "menuIndex"));
 		Assert.Same(Host.Pads[2], Harness.Field<InControl.InputDevice>(menu, "playerThatPressedOptions2"));
+	}
+
+	[Fact]
+	public void YHandsTheLastMatchsPadsToMapSelect_ThePresserChoosesAndEveryPlayerIsBound()
+	{
+		Results(new[,] { { 3, 1, 0, 3 }, { 1, 3, 0, 1 }, { 0, 0, 0, 0 }, { 0, 0, 0, 0 } });
+		for (int p = 1; p <= 4; p++)
+			Host.Attach(p);
+		Host.Wait(1);
+		Match.Tap(2, "Action4", after: 0.1f);
+		Match.Leave(3);
+		Host.Wait(1);
+		Match.Tap(1, "LeftStickX", -1, 0.4f);
+		Match.Tap(2, "LeftStickX", 1, 0.4f);
+		Match.Tap(2, "Action1", after: 0.1f);
+		Match.Leave(3);
+		Assert.Equal(2, Application.loadedLevel);
+		Host.Wait(Engine.FrameTime);
+		for (int n = 1; n <= 4; n++)
+			Assert.Same(Host.Pads[n - 1], Match.Db(n).MyInputDevice);
 	}
 }
