@@ -16,9 +16,25 @@ public class CameraAdjuster : MonoBehaviour {
 	private float speed;
 	private bool follow;
 	private bool zooming;
+	private Vector3 startPos;
+	private float startSize;
 
 	void Awake () {
 		cam = GetComponent<Camera>();
+		startPos = transform.position;
+		startSize = cam.orthographicSize;
+		WinState.OnPlayersRespawn += ZoomOut;
+	}
+
+	void OnDestroy () {
+		WinState.OnPlayersRespawn -= ZoomOut;
+	}
+
+	// A round's zoom ends when the players respawn for the next round.
+	void ZoomOut () {
+		zooming = false;
+		transform.position = startPos;
+		cam.orthographicSize = startSize;
 	}
 
 	public void Shake (float xAmount, float yAmount, float time) {

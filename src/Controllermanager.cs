@@ -12,7 +12,7 @@ public class ControllerManager : MonoBehaviour {
 
     //Code that runs on start
     void Start() {
-        for (int i = 0; i < (Player.Length - 1); i++) {
+        for (int i = 0; i < (Player.Length); i++) {
             // Player numbers are 1-based, so element 0 becomes player 1.
             Player[i].GetComponent<CharacterMoveScript2D>().assignedPLayer = i + 1;
             Player[i].GetComponent<DashAndBlock>().assignedPLayer = i + 1;

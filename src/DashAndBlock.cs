@@ -338,6 +338,7 @@ public class DashAndBlock : MonoBehaviour
 						gotBlocked = false;
 						StartCoroutine( BlockWait(grav, maxFall, 0.4f));
 						StartCoroutine(DashWait(grav, maxFall, 0.4f));
+						if(lastBlockingPlayer >= 0)
 						winstate.BlockedPlayer(lastBlockingPlayer);
 					}
 				}
@@ -351,11 +352,12 @@ public class DashAndBlock : MonoBehaviour
 							if(dashB != null){
 								if(!dashB.blocking){
 									// Two dashes meeting bounce off each other like a block, but
-									// lastBlockingPlayer is not updated on this path.
+									// no block is counted.
 									if(dashB.dashing){
 										
 										BlockValues.inX = transform.localScale.x < 0? -1: 1; // this shit is bad and I know it
 										gotBlocked = true;
+										lastBlockingPlayer = -1;
 										SoundEffects[2].Play();
 										charMove.canMove = false;
 										BlockValues.blockBashTimeTime = Time.timeSinceLevelLoad + BlockValues.BlockbashTime;
@@ -595,13 +597,12 @@ public class DashAndBlock : MonoBehaviour
 			BlockValues.BlockStunDurationTime = Time.timeSinceLevelLoad + BlockValues.BlockDuration + 7;
 			blockEnable = false;
 			
-			// Random.Range on ints excludes the upper bound, so the last sound is never chosen.
-			// With fewer than three sounds this loop can spin forever, because only index 0 is
-			// possible and it repeats the previous pick.
-			int soundEffectInt = Random.Range(0, BlockSounds.Length-1);
+			// With a single sound this loop spins forever, because index 0 repeats the previous
+			// pick.
+			int soundEffectInt = Random.Range(0, BlockSounds.Length);
 			while(soundEffectInt == oldBlockSound)
 			{
-				soundEffectInt = Random.Range(0, BlockSounds.Length-1);
+				soundEffectInt = Random.Range(0, BlockSounds.Length);
 			}
 			BlockSounds[soundEffectInt].Play();
 			oldBlockSound = soundEffectInt;
@@ -627,10 +628,10 @@ public class DashAndBlock : MonoBehaviour
 	public void Dash(Vector2 direction){
 		if(!dashing){
 			if(direction.magnitude != 0){
-				int soundEffectInt = Random.Range(0, DashSounds.Length-1);
+				int soundEffectInt = Random.Range(0, DashSounds.Length);
 				while(soundEffectInt == oldDashSound)
 				{
-					soundEffectInt = Random.Range(0, DashSounds.Length-1);
+					soundEffectInt = Random.Range(0, DashSounds.Length);
 				}
 				DashStart = transform.position;
 				DashSounds[soundEffectInt].Play();

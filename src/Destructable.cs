@@ -167,6 +167,10 @@ public class Destructable : MonoBehaviour {
 		targetStartRot = platform.transform.rotation;
 	}
 
+	void OnDestroy(){
+		WinState.OnPlayersRespawn -= OnPlayersRespawn;
+	}
+
 	void OnPlayersRespawn(){
 		if (resetOnRespawn) {
 			if (platform != null)			{

@@ -30,13 +30,9 @@ public class Dirty : MonoBehaviour {
     void Update() {
         if (!drejer && intruders >= 4) {
             int ready = 0;
-            // A non-taunting player resets the count, so ready is the run of taunters at the end
-            // of the array: taunt, idle, taunt, taunt gives 2.
             foreach (GameObject drkghr in players) {
                 if (drkghr.GetComponent<DashAndBlock>().IsTauntung()) {
                     ready++;
-                } else {
-                    ready = 0;
                 }
             }
 

@@ -19,8 +19,7 @@ public class Drejehummer : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider intruder) {
-        // While the effect plays, entries and exits are not counted.
-        if (!drejer &&  intruder.transform.tag =="Player") {
+        if (intruder.transform.tag =="Player") {
             intruders++;
             
             }
@@ -45,7 +44,7 @@ public class Drejehummer : MonoBehaviour {
     }
     // Function to undo when leaving ring.
     void OnTriggerExit (Collider extruder) {
-        if (!drejer && extruder.transform.tag == "Player") {
+        if (extruder.transform.tag == "Player") {
             intruders--;
         }
     }

@@ -1121,16 +1121,13 @@ public class WinState : MonoBehaviour
                 if (playersInScene[i].GetComponent<DashAndBlock>().team == 0)
                 {
                     int tries = 0;
-                    int lastSpawnedHere = 0;
+                    int lastSpawnedHere = -1;
 
                     while (true)
                     {
                         int rN = UnityEngine.Random.Range(0, teamSpawns.Length);
                         bool sameSpawn = false;
 
-                        // lastSpawnedHere starts at 0, so the first pick for each player never
-                        // lands on spawn 0; with only one team spawn point this inner loop never
-                        // ends.
                         while (rN == lastSpawnedHere)
                             rN = UnityEngine.Random.Range(0, teamSpawns.Length);
 
@@ -1179,14 +1176,12 @@ public class WinState : MonoBehaviour
                 if (playersInScene[i].GetComponent<DashAndBlock>().team == 1)
                 {
                     int tries = 0;
-                    int lastSpawnedHere = 0;
+                    int lastSpawnedHere = -1;
                     while (true)
                     {
                         int rN = UnityEngine.Random.Range(0, teamSpawns.Length);
                         bool sameSpawn = false;
 
-                        // Same rule as the red pass: the first draw skips index 0 and a single
-                        // blue spawn point keeps this loop drawing forever.
                         while (rN == lastSpawnedHere)
                             rN = UnityEngine.Random.Range(0, teamSpawns.Length);
 
@@ -1451,10 +1446,8 @@ public class WinState : MonoBehaviour
         // Find random hill spawn.
         GameObject[] spawns = GameObject.FindGameObjectsWithTag("HillSpawn");
 
-        // The int overload of Random.Range excludes its upper bound, so spawns.Length - 1 means
-        // the last HillSpawn is never picked; with one spawn it always returns 0, with none it
-        // indexes out of range.
-        int rN = UnityEngine.Random.Range(0, spawns.Length - 1);
+        // With no HillSpawn this indexes out of range.
+        int rN = UnityEngine.Random.Range(0, spawns.Length);
 
         Vector3 pos = spawns[rN].transform.position;
         // The hill is forced to depth 14 whatever the depth of the spawn marker.
@@ -1655,15 +1648,13 @@ public class WinState : MonoBehaviour
             {
                 aliveTeams[1] += 1;
                 teamScoreTxt[1].text = aliveTeams[1].ToString();
-                // The child text shows teamWins, which Soccer never raises, so it stays at the
-                // round-win count.
-                teamScoreTxt[1].transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = teamWins[1].ToString();
+                teamScoreTxt[1].transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = aliveTeams[1].ToString();
             }
             else if (scoringTeam == 0)
             {
                 aliveTeams[0] += 1;
                 teamScoreTxt[0].text = aliveTeams[0].ToString();
-                teamScoreTxt[0].transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = teamWins[0].ToString();
+                teamScoreTxt[0].transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = aliveTeams[0].ToString();
             }
 
             bool teamWon = false;

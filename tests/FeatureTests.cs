@@ -266,6 +266,21 @@ public class FeatureTests
 		Assert.True(Find<Renderer>("Switch1Gfx").enabled);
 	}
 
+	[Fact]
+	public void BreakablesOfALeftMatchHearNoLaterRespawn()
+	{
+		Match.Fight(2, 2);
+		Tap("W");
+		Match.Choose(3, 2);
+		Host.Wait(5);
+		Match.Place(1, -3, -7);
+		Match.Place(2, 0, -7);
+		Host.Wait(0.1f);
+		Match.Dash(1, 1);
+		Host.Wait(4.5f);
+		Assert.True(Match.P(2).activeInHierarchy);
+	}
+
 	[Theory]
 	[InlineData(3, false)]
 	[InlineData(4, true)]
@@ -278,9 +293,13 @@ public class FeatureTests
 		Host.Wait(0.2f);
 		Match.Tap(Enumerable.Range(1, blockers).ToArray(), "LeftBumper", after: 0);
 		Assert.Equal(plays, hummer.isPlaying);
+		Match.Place(1, 15, -7);
 		Host.Wait(29.5f);
 		Assert.Equal(plays, hummer.isPlaying);
 		Host.Wait(0.5f);
+		Assert.False(hummer.isPlaying);
+		// Player 1 left the ring while it played: three are inside now.
+		Match.Tap(new[] { 1, 2, 3, 4 }, "LeftBumper", after: 0);
 		Assert.False(hummer.isPlaying);
 	}
 
@@ -291,7 +310,8 @@ public class FeatureTests
 		for (int n = 1; n <= 4; n++)
 			Match.Place(n, -24.5f + n * 0.5f, -7);
 		Host.Wait(0.3f);
-		Match.Tap(new[] { 1, 2, 3, 4 }, "Action4", after: 0);
+		// Any three (maxIntruders) of the four taunting are enough.
+		Match.Tap(new[] { 1, 2, 4 }, "Action4", after: 0);
 		Assert.Equal(1, Count("DirtySurprise(Clone)"));
 		Assert.Equal(new Vector3(-23, 2, Z), Host.FindAny("DirtySurprise(Clone)").transform.position);
 		Host.Wait(2.5f);

@@ -22,6 +22,12 @@ public static class Match
 		Harness.Fresh(0, prefs);
 		for (int i = 1; i <= pads; i++)
 			Host.Attach(i);
+		return Choose(scene, pads);
+	}
+
+	/// <summary>The same from the menu's title with pads 1..N attached, as after leaving a match.</summary>
+	public static WinState Choose(int scene, int pads)
+	{
 		Tap(1, "Action4");
 		Tap(1, "Action1", 0.8f);
 		for (int i = 1; i <= pads; i++)

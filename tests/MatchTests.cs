@@ -76,6 +76,21 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void FourPlayers_AreAllNumberedByTheControllerManager_AndAllMove()
+	{
+		Match.Play(2, 4);
+		// Numbers left to the ControllerManager, whose Start comes next.
+		for (int n = 1; n <= 4; n++)
+			Match.Db(n).assignedPLayer = Match.P(n).GetComponent<CharacterMoveScript2D>().assignedPLayer = 0;
+		Host.Wait(5);
+		float[] x = Enumerable.Range(1, 4).Select(n => Match.At(n).x).ToArray();
+		for (int n = 1; n <= 4; n++)
+			Host.Pad(n, "LeftStickX", 1);
+		Host.Wait(0.3f);
+		Assert.All(Enumerable.Range(1, 4), n => Assert.True(Match.At(n).x > x[n - 1] + 1));
+	}
+
+	[Fact]
 	public void G2_PlayerControl_MoveJumpDashBlockTaunt_PauseResumeQuit()
 	{
 		Match.Fight(4);
@@ -216,6 +231,26 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void DashAndBlockSounds_AnyOfTheThreeCanPlay()
+	{
+		Match.Fight(2);
+		DashAndBlock p1 = Match.Db(1);
+		Match.Place(1, -5, -7);
+		Match.Place(2, 17, -7);
+		System.Collections.Generic.HashSet<AudioSource> heard = new System.Collections.Generic.HashSet<AudioSource>();
+		for (int i = 0; i < 8; i++)
+		{
+			Match.Dash(1, i % 2 == 0 ? 1 : -1, 0, 0.1f);
+			heard.UnionWith(p1.DashSounds.Where(s => s.isPlaying));
+			Host.Wait(1.2f);
+			Match.Tap(1, "LeftBumper", after: 0.1f);
+			heard.UnionWith(p1.BlockSounds.Where(s => s.isPlaying));
+			Host.Wait(2);
+		}
+		Assert.Equal(6, heard.Count);
+	}
+
+	[Fact]
 	public void TwoDashes_Clash_BothAreBashedBackAndNobodyDies()
 	{
 		WinState win = Match.Fight(2);
@@ -237,6 +272,7 @@ public class MatchTests
 		Assert.False(Gone(1) || Gone(2));
 		Assert.Equal(new int[4], win.playerDeaths);
 		Assert.Equal(new int[4], win.playerWins);
+		Assert.Equal(new int[4], Blocks());
 	}
 
 	[Fact]
@@ -306,6 +342,15 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void TeamSpawns_TheFirstPickCanBeSpawnZero()
+	{
+		Match.Play(3);
+		UnityEngine.Random.InitState(1); // the match's first draw (red's, for player 1) is then 0
+		Host.Wait(Engine.FrameTime);
+		Assert.Equal(GameObject.FindGameObjectsWithTag("Spawn/Red")[0].transform.position, Match.At(1));
+	}
+
+	[Fact]
 	public void G5_KingOfTheHill_LoneCaptureCountsDown_ContestPauses_CaptureScoresAndMovesTheHill()
 	{
 		WinState win = Match.Fight(1, 2, "KOTHScore\t2\n");
@@ -336,6 +381,7 @@ public class MatchTests
 
 		// After the round a new hill, and everyone back at a spawn point.
 		Host.Wait(4.2f);
+		Assert.Equal((new Vector3(0, 1, -20), 14f), (Camera.main.transform.position, Camera.main.orthographicSize));
 		hill = GameObject.Find("Hill(Clone)");
 		Assert.NotNull(hill);
 		Assert.Contains(Match.At(2), GameObject.FindGameObjectsWithTag("SpawnPoint").Select(s => s.transform.position));
@@ -419,7 +465,7 @@ public class MatchTests
 		Assert.Equal(new[] { 1, 0 }, Match.Get<int[]>("aliveTeams"));
 		Assert.Equal(new[] { 0, 1, 0, 0 }, Kills());
 		Assert.Equal(2, ball.GetComponent<CrystalScript>().GetPlayer());
-		Assert.Contains("Name: Player1\npoints: 1\n", Show());
+		Assert.Contains("Name: Player1\npoints: 1\nshadow: 1\n", Show());
 		Assert.Contains("RoundWin(Clone): ROUND WON!", Show());
 
 		// Red's striker scores until red has 15.

@@ -401,8 +401,14 @@ namespace UnityEngine
 				return;
 			foreach (Transform child in go.transform.children.ToArray())
 				MarkDestroyed(child.gameObject);
-			foreach (Component c in go.components)
+			// A script that has had its Awake gets OnDestroy, as in the engine.
+			foreach (Component c in go.components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && mb.awoken)
+					Call(mb, "OnDestroy", null);
 				c.destroyed = true;
+			}
 			go.destroyed = true;
 			objects.Remove(go);
 			coroutines.RemoveAll(co => co.owner.gameObject == go);
