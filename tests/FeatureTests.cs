@@ -269,6 +269,7 @@ public class FeatureTests
 	[Fact]
 	public void BreakablesOfALeftMatchHearNoLaterRespawn()
 	{
+		// Scene 2 left for the menu (W), then a team match whose round ends in a respawn.
 		Match.Fight(2, 2);
 		Tap("W");
 		Match.Choose(3, 2);

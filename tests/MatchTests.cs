@@ -1,6 +1,7 @@
 // The match scenes: jobs G1-G9 and G11 of PLAN.md, each reached through the menu with scripted
 // pads (Match.Play), then the rules they rest on. Players are placed by position to keep the
 // fights short; every action goes through the pads.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -237,7 +238,7 @@ public class MatchTests
 		DashAndBlock p1 = Match.Db(1);
 		Match.Place(1, -5, -7);
 		Match.Place(2, 17, -7);
-		System.Collections.Generic.HashSet<AudioSource> heard = new System.Collections.Generic.HashSet<AudioSource>();
+		HashSet<AudioSource> heard = new HashSet<AudioSource>();
 		for (int i = 0; i < 8; i++)
 		{
 			Match.Dash(1, i % 2 == 0 ? 1 : -1, 0, 0.1f);
