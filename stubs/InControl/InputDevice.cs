@@ -28,6 +28,9 @@ namespace InControl
         /// <summary>Menu slot the menu records on the device (MenuScript).</summary>
         public int menuID;
 
+        // The stamp of the last SetControl that changed a value; -1 while none has.
+        internal long lastChange = -1;
+
         /// <summary>Makes a gamepad with every InputControlType control, all at 0.</summary>
         public InputDevice(string name)
         {
@@ -120,6 +123,7 @@ namespace InControl
                     latest = Math.Max(latest, control.Commit());
                 }
             }
+            lastChange = Math.Max(lastChange, latest);
             return latest;
         }
 

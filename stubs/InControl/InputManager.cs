@@ -26,7 +26,7 @@ namespace InControl
         /// <summary>Raised by DetachDevice with the device detached.</summary>
         public static event Action<InputDevice> OnDeviceDetached;
 
-        /// <summary>Raised with the new active device (InputDevice.Null after the active one is detached).</summary>
+        /// <summary>Raised with the new active device (also when the active one is detached).</summary>
         public static event Action<InputDevice> OnActiveDeviceChanged;
 
         /// <summary>The device whose controls changed last; InputDevice.Null when none. Never null.</summary>
@@ -65,9 +65,9 @@ namespace InControl
 
         /// <summary>
         /// Host API: detaches a device and raises OnDeviceDetached. If it was the active device,
-        /// ActiveDevice becomes InputDevice.Null (already during OnDeviceDetached) and then
-        /// OnActiveDeviceChanged is raised with InputDevice.Null. A device that is not attached is
-        /// ignored. The device keeps its last values.
+        /// ActiveDevice becomes the attached device whose controls changed last, or InputDevice.Null
+        /// when none has (already during OnDeviceDetached), and then OnActiveDeviceChanged is raised
+        /// with it. A device that is not attached is ignored. The device keeps its last values.
         /// </summary>
         public static void DetachDevice(InputDevice device)
         {
@@ -79,11 +79,18 @@ namespace InControl
             if (wasActive)
             {
                 activeDevice = InputDevice.Null;
+                foreach (InputDevice other in devices)
+                {
+                    if (other.lastChange > activeDevice.lastChange)
+                    {
+                        activeDevice = other;
+                    }
+                }
             }
             Raise(OnDeviceDetached, device, "OnDeviceDetached");
             if (wasActive)
             {
-                Raise(OnActiveDeviceChanged, InputDevice.Null, "OnActiveDeviceChanged");
+                Raise(OnActiveDeviceChanged, activeDevice, "OnActiveDeviceChanged");
             }
         }
 
