@@ -240,6 +240,15 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void ADashIntoAPlatformsSide_StopsAtTheSide()
+	{
+		Match.Fight(2);
+		Match.Place(1, 18, -2.4f);
+		Match.Dash(1, -1, 0, 1);
+		Assert.Equal(new Vector3(16.5f, -7, ArenaScene.Depth), Match.At(1));
+	}
+
+	[Fact]
 	public void Respawn_TakesTheSpawnPointFarthestFromTheOthers()
 	{
 		Match.Fight(2, 3);

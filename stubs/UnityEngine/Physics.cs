@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: plain physics. Rigidbodies move by their velocity (with gravity),
-// CharacterController.Move stops on top of solid box colliders, and overlapping triggers send
-// OnTriggerEnter, OnTriggerStay and OnTriggerExit to the scripts of both objects.
+// CharacterController.Move stops on top, under or beside solid box colliders, and overlapping
+// triggers send OnTriggerEnter, OnTriggerStay and OnTriggerExit to the scripts of both objects.
 // Written for this project; not the engine's code.
 using System;
 using System.Collections.Generic;
@@ -73,6 +73,7 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float height = 2;
 		public float radius = 0.5f;
+		public float stepOffset = 0.3f;
 		CollisionFlags flags;
 		Vector3 mVelocity;
 
@@ -84,15 +85,19 @@ namespace UnityEngine
 		public bool isGrounded { get { return (flags & CollisionFlags.Below) != 0; } }
 		public Vector3 velocity { get { return mVelocity; } }
 
-		/// <summary>Moves by motion; a downward move stops on top of a solid box, which grounds it.</summary>
+		/// <summary>
+		/// Moves by motion: sideways first, stepping onto a solid box's top within stepOffset or else
+		/// stopping at its side; then a downward move stops on top of a solid box, which grounds it.
+		/// </summary>
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 start = transform.position;
 			Bounds b = bounds;
+			float up = 0;
+			flags = Physics.Side(gameObject, b, ref motion.x, ref up, stepOffset) ? CollisionFlags.Sides : CollisionFlags.None;
+			b.center += new Vector3(motion.x, up, motion.z);
 			float bottom = b.min.y, top = b.max.y;
-			b.center += new Vector3(motion.x, 0, motion.z);
 			float dy = motion.y;
-			flags = CollisionFlags.None;
 			if (dy <= 0)
 			{
 				float? floor = Physics.Floor(gameObject, b, bottom, bottom + dy);
@@ -111,7 +116,7 @@ namespace UnityEngine
 					flags |= CollisionFlags.Above;
 				}
 			}
-			transform.position = start + new Vector3(motion.x, dy, motion.z);
+			transform.position = start + new Vector3(motion.x, up + dy, motion.z);
 			mVelocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
 			return flags;
 		}
@@ -189,6 +194,33 @@ namespace UnityEngine
 		internal static float? Ceiling(GameObject self, Bounds moving, float top, float newTop)
 		{
 			return Surface(self, moving, top, newTop, false);
+		}
+
+		/// <summary>
+		/// Shortens a sideways move dx of the box to the nearest side of a solid box ahead of it
+		/// (true when one stops it); a box whose top is within step of the bottom is stepped onto
+		/// instead (up).
+		/// </summary>
+		internal static bool Side(GameObject self, Bounds moving, ref float dx, ref float up, float step)
+		{
+			bool stopped = false;
+			foreach (BoxCollider box in Live<BoxCollider>())
+			{
+				if (box.isTrigger || box.gameObject == self || dx == 0)
+					continue;
+				Bounds s = box.bounds;
+				bool ahead = dx > 0 ? moving.max.x <= s.min.x + 0.01f && moving.max.x + dx > s.min.x : moving.min.x >= s.max.x - 0.01f && moving.min.x + dx < s.max.x;
+				if (!ahead || moving.min.y >= s.max.y - 0.01f || moving.max.y <= s.min.y + 0.01f || moving.min.z > s.max.z || moving.max.z < s.min.z)
+					continue;
+				if (s.max.y - moving.min.y <= step)
+					up = Math.Max(up, s.max.y - moving.min.y);
+				else
+				{
+					dx = dx > 0 ? s.min.x - moving.max.x : s.max.x - moving.min.x;
+					stopped = true;
+				}
+			}
+			return stopped;
 		}
 
 		static float? Surface(GameObject self, Bounds moving, float edge, float newEdge, bool down)
