@@ -98,7 +98,10 @@ public static class Host
 		return null;
 	}
 
-	/// <summary>One object: active, position, material, text, playing clips and particles.</summary>
+	/// <summary>
+	/// One object: active, position, rotation, material, text, volume, playing clips and their speed,
+	/// its sprite's animation and frame, and particles.
+	/// </summary>
 	public static string Show(string name)
 	{
 		GameObject go = FindAny(name);
@@ -106,21 +109,31 @@ public static class Host
 			return name + ": not in the scene\n";
 		StringBuilder sb = new StringBuilder(name);
 		sb.Append(" active=").Append(go.activeInHierarchy).Append(" position=").Append(go.transform.position);
+		if (go.transform.rotation != Quaternion.identity)
+			sb.Append(" rotation=").Append(go.transform.rotation.eulerAngles);
 		Renderer r = go.GetComponent<Renderer>();
 		if (r != null)
 			sb.Append(" material=").Append(r.material == null ? "none" : r.material.name).Append(r.enabled ? "" : " (hidden)");
 		TextMesh t = go.GetComponent<TextMesh>();
 		if (t != null)
 			sb.Append(" text=\"").Append(t.text.Replace("\n", " / ")).Append('"');
+		AudioSource au = go.GetComponent<AudioSource>();
+		if (au != null)
+			sb.Append(" volume=").Append(au.volume.ToString("0.###", CultureInfo.InvariantCulture));
 		Animation a = go.GetComponent<Animation>();
 		if (a != null)
 		{
 			List<string> playing = new List<string>();
 			foreach (AnimationState s in a)
 				if (s.enabled)
-					playing.Add(s.name);
+					playing.Add(s.name + " speed " + s.speed.ToString(CultureInfo.InvariantCulture));
 			sb.Append(" playing=[").Append(string.Join(", ", playing)).Append(']');
 		}
+		foreach (GameObject o in Engine.SceneObjects)
+			if (o.GetComponent<SpriteManager>() != null)
+				foreach (Sprite sp in o.GetComponent<SpriteManager>().Sprites)
+					if (sp.client == go && !sp.hidden)
+						sb.Append(" sprite=").Append(sp.CurrentAnimation).Append(" frame ").Append(sp.CurrentFrame);
 		ParticleSystem ps = go.GetComponent<ParticleSystem>();
 		if (ps != null)
 			sb.Append(" particles=").Append(ps.isPlaying ? "playing" : "stopped");

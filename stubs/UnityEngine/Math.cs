@@ -102,6 +102,17 @@ namespace UnityEngine
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
+		/// <summary>The Euler angles (0-360) that Euler composes into this rotation.</summary>
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				Func<double, float> deg = r => (float)((r * 180 / Math.PI + 360) % 360);
+				return new Vector3(deg(Math.Asin(Math.Max(-1, Math.Min(1, 2 * (w * x - y * z))))),
+					deg(Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))), deg(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
+			}
+		}
+
 		/// <summary>A zero quaternion counts as no rotation.</summary>
 		internal Quaternion Normalized()
 		{
