@@ -30,7 +30,7 @@ public static class Host
 		Engine.Scenes.Clear();
 		Engine.Scenes[0] = MenuScene.Build;
 		Engine.Scenes[5] = ResultsScene.Build;
-		foreach (int match in new[] { 1, 3, 4, 6, 7, 8 })
+		foreach (int match in new[] { 1, 4, 6, 7, 8 })
 		{
 			int scene = match;
 			Engine.Scenes[scene] = () => ArenaScene.Build(scene);
@@ -38,6 +38,12 @@ public static class Host
 		Engine.Scenes[2] = () =>
 		{
 			ArenaScene.Build(2);
+			MapFeatures.Build();
+			Kit.Add<GUIJump>(Kit.Obj("GUIJump"));
+		};
+		Engine.Scenes[3] = () =>
+		{
+			ArenaScene.Build(3);
 			MapFeatures.Build();
 		};
 		Engine.Scenes[9] = ToolsScene.Build;

@@ -1,5 +1,5 @@
-// G10 (scene 2's map features) and T1-T5 (tools): one test a job, then the rules they rest on.
-// Matches are reached through the menu (Match.Play); the tools scene is loaded directly.
+// G10 (the map features of scenes 2 and 3) and T1-T5 (tools): one test a job, then the rules
+// they rest on. Matches are reached through the menu (Match.Play); the tools scene is loaded directly.
 using System;
 using System.IO;
 using System.Linq;
@@ -264,6 +264,26 @@ public class FeatureTests
 		Assert.False(one.DidThings() || two.DidThings());
 		Assert.False(platform.isPlaying);
 		Assert.True(Find<Renderer>("Switch1Gfx").enabled);
+	}
+
+	[Fact]
+	public void ARoundRespawnInTeamDeathmatchResetsTheBrokenRock()
+	{
+		Match.Fight(3, 2);
+		Destructable rock = Find<Destructable>("Rock");
+		Match.Place(1, 24, -7);
+		Host.Wait(0.2f);
+		Match.Dash(1, -1, 0, 1.5f);
+		Assert.True(rock.DidThings());
+
+		Match.Place(1, -3, -7);
+		Match.Place(2, 0, -7);
+		Host.Wait(0.1f);
+		Match.Dash(1, 1);
+		Assert.False(Match.P(2).activeInHierarchy);
+		Host.Wait(4);
+		Assert.False(rock.DidThings());
+		Assert.True(Find<Renderer>("RockGfx").enabled);
 	}
 
 	[Theory]

@@ -4,8 +4,8 @@
 //
 // Layout (players stand at z 13.5): a floor whose top is y -8 from x -20 to 20, two side platforms
 // (top y -2) and a middle one (top y 4). The Border volume spans x -30..30, y -12..14, so anything
-// that falls off the floor wraps to the top; scene 2's map features go beyond x ±20. Spawn points
-// are within x -18..18 and clear of the hill spawns.
+// that falls off the floor wraps to the top; the map features of scenes 2 and 3 go beyond x ±20.
+// Spawn points are within x -18..18 and clear of the hill spawns.
 using System.Collections.Generic;
 using UnityEngine;
 

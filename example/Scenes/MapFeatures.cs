@@ -1,13 +1,13 @@
-// Scene 2's map features, placed as the designer placed them around the arena (which keeps its
-// fighting area within x -20..20, floor top at y -8, players at z 13.5, inside the wrap-around
-// Border of x -30..30). The features sit beside the fighting area, x 21..29 on each side, on
-// floors of their own at the arena's two heights (the floor, top -8, and the side platforms,
-// top -2). What a dash breaks is reached by dashing back toward the arena, where the dash ends.
+// The map features of scenes 2 and 3, placed as the designer placed them around the arena (which
+// keeps its fighting area and spawn points within x -20..20, floor top at y -8, players at z 13.5,
+// inside the wrap-around Border of x -30..30). The features sit beside the fighting area, x 21..29
+// on each side, on floors of their own at the arena's two heights (the floor, top -8, and the side
+// platforms, top -2). What a dash breaks is reached by dashing back toward the arena, where the
+// dash ends.
 //   right ground: the Rock, the blocking ring, the right teleporter (to the upper left)
 //   left ground:  the taunt zone, the left teleporter (to the upper right)
 //   upper left:   the death zones, walking out from the teleporter's end: timed, triggered, constant
 //   upper right:  two partner switches under their ready lamps, the platform and machine they start
-// plus the GUIJump overlay.
 using UnityEngine;
 
 public static class MapFeatures
@@ -37,8 +37,6 @@ public static class MapFeatures
 		Switches(root);
 		Ring(root);
 		TauntZone(root);
-
-		Kit.Add<GUIJump>(Kit.Obj("GUIJump"));
 	}
 
 	/// <summary>A box collider of that size on the object, solid or a trigger.</summary>
