@@ -1,5 +1,6 @@
 // G10 (the map features of scenes 2 and 3) and T1-T5 (tools): one test a job, then the rules
-// they rest on. Matches are reached through the menu (Match.Play); the tools scene is loaded directly.
+// they rest on. Matches are reached through the menu (Match.Play); the tools scene is loaded
+// directly.
 using System;
 using System.IO;
 using System.Linq;
