@@ -49,10 +49,6 @@ public class iTween : MonoBehaviour
     /// <summary>Makes an argument table from key, value pairs: Hash("time", 1f, "islocal", true).</summary>
     public static Hashtable Hash(params object[] args)
     {
-        if (args == null)
-        {
-            return new Hashtable(StringComparer.OrdinalIgnoreCase);
-        }
         if (args.Length % 2 != 0)
         {
             throw new ArgumentException("iTween.Hash needs key, value pairs: got an odd number of arguments.");
@@ -316,11 +312,6 @@ public class iTween : MonoBehaviour
         {
             return (EaseType)value;
         }
-        EaseType parsed;
-        if (value is string && Enum.TryParse((string)value, true, out parsed))
-        {
-            return parsed;
-        }
         throw new ArgumentException("iTween: unknown \"easetype\" " + value + ".");
     }
 
@@ -329,11 +320,6 @@ public class iTween : MonoBehaviour
         if (value is Vector3)
         {
             return (Vector3)value;
-        }
-        if (value is Vector2)
-        {
-            Vector2 v = (Vector2)value;
-            return new Vector3(v.x, v.y, 0f);
         }
         throw new ArgumentException("iTween: \"" + key + "\" should be a Vector3, got " + (value == null ? "null" : value.ToString()) + ".");
     }

@@ -5,8 +5,8 @@ namespace InControl
 {
     /// <summary>
     /// One control of an InputDevice. Its value changes only when InputManager.Update commits the
-    /// value the host set with InputDevice.SetControl, so WasPressed and WasReleased compare this
-    /// frame's value with the last frame's. Any nonzero value counts as pressed (sticks too).
+    /// value the host set with InputDevice.SetControl, so WasReleased compares this frame's value
+    /// with the last frame's. Any nonzero value counts as pressed (sticks too).
     /// </summary>
     public class InputControl
     {
@@ -31,12 +31,6 @@ namespace InControl
             get { return current != 0f; }
         }
 
-        /// <summary>True on the frame the control became pressed: pressed now, not pressed the frame before.</summary>
-        public bool WasPressed
-        {
-            get { return current != 0f && previous == 0f; }
-        }
-
         /// <summary>True on the frame the control was let go: not pressed now, pressed the frame before.</summary>
         public bool WasReleased
         {
@@ -51,11 +45,6 @@ namespace InControl
         public static implicit operator float(InputControl control)
         {
             return control is null ? 0f : control.Value;
-        }
-
-        public override string ToString()
-        {
-            return current.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         internal void SetPending(float value, long stamp)

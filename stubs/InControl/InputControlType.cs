@@ -18,7 +18,6 @@ namespace InControl
         Action4,
         LeftBumper,
         RightBumper,
-        LeftTrigger,
         RightTrigger,
         Command
     }

@@ -126,10 +126,5 @@ namespace InControl
             lastChange = Math.Max(lastChange, latest);
             return latest;
         }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 }

@@ -3,7 +3,6 @@
 
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using UnityEngine;
 
 namespace InControl
@@ -16,7 +15,6 @@ namespace InControl
     public static class InputManager
     {
         static readonly List<InputDevice> devices = new List<InputDevice>();
-        static readonly ReadOnlyCollection<InputDevice> readOnlyDevices = devices.AsReadOnly();
         static InputDevice activeDevice = InputDevice.Null;
         static long lastStamp;
 
@@ -33,12 +31,6 @@ namespace InControl
         public static InputDevice ActiveDevice
         {
             get { return activeDevice; }
-        }
-
-        /// <summary>Host API: the attached devices, in the order they were attached.</summary>
-        public static ReadOnlyCollection<InputDevice> Devices
-        {
-            get { return readOnlyDevices; }
         }
 
         /// <summary>
@@ -95,8 +87,8 @@ namespace InControl
         }
 
         /// <summary>
-        /// Host API, once a frame: commits every attached device's pending values (so WasPressed and
-        /// WasReleased compare this frame with the last), then makes the device whose controls changed
+        /// Host API, once a frame: commits every attached device's pending values (so WasReleased
+        /// compares this frame with the last), then makes the device whose controls changed
         /// the active one; if several changed, the one whose SetControl came last wins.
         /// OnActiveDeviceChanged is raised when the active device is a different one.
         /// </summary>

@@ -16,39 +16,31 @@ public class Sprite
 	{
 	}
 
-	internal Sprite(SpriteManager manager, GameObject client, float width, float height, Vector2 lowerLeftUV,
-	                Vector2 uvDimensions, Vector3 offset, bool billboarded)
+	internal Sprite(GameObject client, float width, float height, Vector2 lowerLeftUV, Vector3 offset)
 	{
-		this.manager = manager;
 		this.client = client;
 		this.width = width;
 		this.height = height;
 		this.lowerLeftUV = lowerLeftUV;
-		this.uvDimensions = uvDimensions;
 		this.offset = offset;
-		this.billboarded = billboarded;
 	}
 
-	/// <summary>A hidden sprite is not drawn, not counted in bounds, and its animation does not advance.</summary>
+	/// <summary>A hidden sprite is not drawn, and its animation does not advance.</summary>
 	public bool hidden { get; set; }
 
 	// Read-only state for hosts and tests.
-	public SpriteManager manager { get; private set; }
 	public GameObject client { get; private set; }
 	public float width { get; private set; }
 	public float height { get; private set; }
 	/// <summary>The lower-left UV shown now: the one given to AddSprite, then the current frame's.</summary>
 	public Vector2 lowerLeftUV { get; private set; }
-	public Vector2 uvDimensions { get; private set; }
 	public Vector3 offset { get; private set; }
-	public bool billboarded { get; private set; }
 	/// <summary>Name of the animation last started by PlayAnim, or null.</summary>
 	public string CurrentAnimation { get { return current == null ? null : current.name; } }
 	/// <summary>Index of the frame shown in the current animation.</summary>
 	public int CurrentFrame { get; private set; }
 	/// <summary>True while an animation is running (not yet at the end of its last loop).</summary>
 	public bool IsAnimating { get; private set; }
-	public int AnimationCount { get { return animations.Count; } }
 
 	public void AddAnimation(UVAnimation anim)
 	{

@@ -10,16 +10,13 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 
-		public Material() { }
 		public Material(string name) { this.name = name; }
-		public Material(Material source) { name = source.name; color = source.color; }
 	}
 
 	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
 		public Texture2D(string name) { this.name = name; }
 	}
 

@@ -34,7 +34,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
 		public override int GetHashCode() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -57,8 +56,6 @@ namespace UnityEngine
 		internal bool isPrefab;
 		readonly Transform mTransform;
 		string mTag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -195,10 +192,7 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public T GetComponent<T>() where T : class { CheckAlive(); return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string typeName) { CheckAlive(); return gameObject.GetComponent(typeName); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName, null); }
 	}
 
 	public class Behaviour : Component
@@ -225,7 +219,7 @@ namespace UnityEngine
 
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform mParent;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -329,10 +323,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public Transform Find(string name) { return FindChild(name); }
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	public sealed class Coroutine

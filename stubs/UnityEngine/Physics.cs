@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get { return extents * 2; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
@@ -74,16 +73,11 @@ namespace UnityEngine
 		public float height = 2;
 		public float radius = 0.5f;
 		public float stepOffset = 0.3f;
-		CollisionFlags flags;
-		Vector3 mVelocity;
 
 		public override Bounds bounds
 		{
 			get { return WorldBox(center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2)); }
 		}
-
-		public bool isGrounded { get { return (flags & CollisionFlags.Below) != 0; } }
-		public Vector3 velocity { get { return mVelocity; } }
 
 		/// <summary>
 		/// Moves by motion: sideways first, stepping onto a solid box's top within stepOffset or else
@@ -94,7 +88,7 @@ namespace UnityEngine
 			Vector3 start = transform.position;
 			Bounds b = bounds;
 			float up = 0;
-			flags = Physics.Side(gameObject, b, ref motion.x, ref up, stepOffset) ? CollisionFlags.Sides : CollisionFlags.None;
+			CollisionFlags flags = Physics.Side(gameObject, b, ref motion.x, ref up, stepOffset) ? CollisionFlags.Sides : CollisionFlags.None;
 			b.center += new Vector3(motion.x, up, motion.z);
 			float bottom = b.min.y, top = b.max.y;
 			float dy = motion.y;
@@ -117,7 +111,6 @@ namespace UnityEngine
 				}
 			}
 			transform.position = start + new Vector3(motion.x, up + dy, motion.z);
-			mVelocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
 			return flags;
 		}
 	}
