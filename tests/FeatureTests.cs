@@ -1,5 +1,6 @@
-// G10 (scene 2's map features) and T1-T5 (tools): one test a job, then the rules they rest on.
-// Matches are reached through the menu (Match.Play); the tools scene is loaded directly.
+// G10 (the map features of scenes 2 and 3) and T1-T5 (tools): one test a job, then the rules
+// they rest on. Matches are reached through the menu (Match.Play); the tools scene is loaded
+// directly.
 using System;
 using System.IO;
 using System.Linq;
@@ -269,17 +270,36 @@ public class FeatureTests
 	[Fact]
 	public void BreakablesOfALeftMatchHearNoLaterRespawn()
 	{
-		// Scene 2 left for the menu (W), then a team match whose round ends in a respawn.
+		// Scene 2 left for the menu (W), then a King of the hill round won: its respawn.
 		Match.Fight(2, 2);
 		Tap("W");
-		Match.Choose(3, 2);
+		WinState win = Match.Choose(1, 2);
 		Host.Wait(5);
+		Vector3 h = GameObject.Find("Hill(Clone)").transform.position;
+		Match.Place(1, h.x, h.y);
+		Host.Wait(10);
+		Assert.Equal(new[] { 1, 0, 0, 0 }, win.playerWins);
+		Assert.NotNull(GameObject.Find("Hill(Clone)"));
+	}
+
+	[Fact]
+	public void ARoundRespawnInTeamDeathmatchResetsTheBrokenRock()
+	{
+		Match.Fight(3, 2);
+		Destructable rock = Find<Destructable>("Rock");
+		Match.Place(1, 24, -7);
+		Host.Wait(0.2f);
+		Match.Dash(1, -1, 0, 1.5f);
+		Assert.True(rock.DidThings());
+
 		Match.Place(1, -3, -7);
 		Match.Place(2, 0, -7);
 		Host.Wait(0.1f);
 		Match.Dash(1, 1);
-		Host.Wait(4.5f);
-		Assert.True(Match.P(2).activeInHierarchy);
+		Assert.False(Match.P(2).activeInHierarchy);
+		Host.Wait(4);
+		Assert.False(rock.DidThings());
+		Assert.True(Find<Renderer>("RockGfx").enabled);
 	}
 
 	[Theory]

@@ -3,7 +3,6 @@
 
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using UnityEngine;
 
 namespace InControl
@@ -16,7 +15,6 @@ namespace InControl
     public static class InputManager
     {
         static readonly List<InputDevice> devices = new List<InputDevice>();
-        static readonly ReadOnlyCollection<InputDevice> readOnlyDevices = devices.AsReadOnly();
         static InputDevice activeDevice = InputDevice.Null;
         static long lastStamp;
 
@@ -26,19 +24,13 @@ namespace InControl
         /// <summary>Raised by DetachDevice with the device detached.</summary>
         public static event Action<InputDevice> OnDeviceDetached;
 
-        /// <summary>Raised with the new active device (InputDevice.Null after the active one is detached).</summary>
+        /// <summary>Raised with the new active device (also when the active one is detached).</summary>
         public static event Action<InputDevice> OnActiveDeviceChanged;
 
         /// <summary>The device whose controls changed last; InputDevice.Null when none. Never null.</summary>
         public static InputDevice ActiveDevice
         {
             get { return activeDevice; }
-        }
-
-        /// <summary>Host API: the attached devices, in the order they were attached.</summary>
-        public static ReadOnlyCollection<InputDevice> Devices
-        {
-            get { return readOnlyDevices; }
         }
 
         /// <summary>
@@ -65,9 +57,9 @@ namespace InControl
 
         /// <summary>
         /// Host API: detaches a device and raises OnDeviceDetached. If it was the active device,
-        /// ActiveDevice becomes InputDevice.Null (already during OnDeviceDetached) and then
-        /// OnActiveDeviceChanged is raised with InputDevice.Null. A device that is not attached is
-        /// ignored. The device keeps its last values.
+        /// ActiveDevice becomes the attached device whose controls changed last, or InputDevice.Null
+        /// when none has (already during OnDeviceDetached), and then OnActiveDeviceChanged is raised
+        /// with it. A device that is not attached is ignored. The device keeps its last values.
         /// </summary>
         public static void DetachDevice(InputDevice device)
         {
@@ -79,17 +71,24 @@ namespace InControl
             if (wasActive)
             {
                 activeDevice = InputDevice.Null;
+                foreach (InputDevice other in devices)
+                {
+                    if (other.lastChange > activeDevice.lastChange)
+                    {
+                        activeDevice = other;
+                    }
+                }
             }
             Raise(OnDeviceDetached, device, "OnDeviceDetached");
             if (wasActive)
             {
-                Raise(OnActiveDeviceChanged, InputDevice.Null, "OnActiveDeviceChanged");
+                Raise(OnActiveDeviceChanged, activeDevice, "OnActiveDeviceChanged");
             }
         }
 
         /// <summary>
-        /// Host API, once a frame: commits every attached device's pending values (so WasPressed and
-        /// WasReleased compare this frame with the last), then makes the device whose controls changed
+        /// Host API, once a frame: commits every attached device's pending values (so WasReleased
+        /// compares this frame with the last), then makes the device whose controls changed
         /// the active one; if several changed, the one whose SetControl came last wins.
         /// OnActiveDeviceChanged is raised when the active device is a different one.
         /// </summary>
