@@ -317,7 +317,7 @@ public class DashAndBlock : MonoBehaviour
 				}
 				// Bash-back phase. Dash and block stay disabled until the deadline passes, then
 				// both are restored through the wait coroutines after 0.4 s and the block is
-				// reported.
+				// reported, unless the bash came from a clash.
 				if(gotBlocked){
 					
 					dashing = false;

@@ -3389,7 +3389,7 @@ public class MenuScript : MonoBehaviour
             animated.TitleScreenDarkener.Play("TitleScreenDarkener");
             // The device that asked for a new map becomes the map chooser.
             playerThatPressedOptions2 = Global.playerThatPressedSelectNewMap;
-            playerThatPressedOptions2.menuID = playerThatPressedOptions2.playerIndex;
+            playerThatPressedOptions2.menuID = Global.inputDevices.IndexOf(playerThatPressedOptions2);
             animated.controlBar1.Play("BarsFadeIn");
             animated.controlBar2.Play("BarsFadeIn");
             animated.PressXText.text = string.Empty;

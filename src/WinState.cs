@@ -320,7 +320,7 @@ public class WinState : MonoBehaviour
                     playersInScene[device.playerIndex].GetComponent<AvatarManager>().ChangeAvatar(Global.avatars[device.playerIndex]);
 
                     //Bind controllers
-                    playersInScene[device.playerIndex].GetComponent<DashAndBlock>().AssignPlayer(device);
+                    playersInScene[device.playerIndex].GetComponent<DashAndBlock>().AssignPlayer(Global.inputDevices[device.playerIndex]);
                 }   
                 else
                 {

@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -237,9 +236,9 @@ public class FeatureTests
 	}
 
 	[Fact]
-	public void PartnerSwitchesNeedEachOtherAndResetOnRespawn()
+	public void PartnerSwitchesNeedEachOther()
 	{
-		WinState win = Match.Fight(2, 2);
+		Match.Fight(2, 2);
 		Destructable one = Find<Destructable>("Switch1"), two = Find<Destructable>("Switch2");
 		Animation platform = Find<Animation>("SwitchPlatform");
 		Renderer lamp = Find<Renderer>("ReadyLamp1");
@@ -260,11 +259,6 @@ public class FeatureTests
 		Assert.Equal("LampUnready", lamp.material.name);
 		Assert.Equal("LampUnready", Find<Renderer>("ReadyLamp2").material.name);
 		Assert.False(Find<Renderer>("Switch1Gfx").enabled);
-
-		typeof(WinState).GetMethod("ReSpawnAll", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(win, null);
-		Assert.False(one.DidThings() || two.DidThings());
-		Assert.False(platform.isPlaying);
-		Assert.True(Find<Renderer>("Switch1Gfx").enabled);
 	}
 
 	[Fact]

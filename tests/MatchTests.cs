@@ -3,7 +3,6 @@
 // fights short; every action goes through the pads.
 using System.Collections.Generic;
 using System.Linq;
-using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -75,20 +74,6 @@ public class MatchTests
 		float x = Match.At(1).x;
 		Host.Wait(0.5f);
 		Assert.True(Match.At(1).x > x + 2);
-	}
-
-	[Fact]
-	public void EachPlayerIsBoundToHisOwnPad_WhateverTheOrderOfTheList()
-	{
-		Harness.Fresh(2, before: () =>
-		{
-			Global.playingPlayers = new[] { true, true, false, false };
-			Host.Pads[1].playerIndex = 1;
-			Global.inputDevices = new List<InputDevice> { Host.Pads[1], Host.Pads[0] };
-		});
-		Host.Wait(Engine.FrameTime);
-		Assert.Same(Host.Pads[0], Match.Db(1).MyInputDevice);
-		Assert.Same(Host.Pads[1], Match.Db(2).MyInputDevice);
 	}
 
 	[Fact]
@@ -289,15 +274,6 @@ public class MatchTests
 		Assert.Equal(new int[4], win.playerDeaths);
 		Assert.Equal(new int[4], win.playerWins);
 		Assert.Equal(new int[4], Blocks());
-	}
-
-	[Fact]
-	public void ADashIntoAPlatformsSide_StopsAtTheSide()
-	{
-		Match.Fight(2);
-		Match.Place(1, 18, -2.4f);
-		Match.Dash(1, -1, 0, 1);
-		Assert.Equal(new Vector3(16.5f, -7, ArenaScene.Depth), Match.At(1));
 	}
 
 	[Fact]

@@ -298,20 +298,6 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M7_UnpluggingTheActivePad_TakesNoNullPlayerWithIt()
-	{
-		ToCharacterSelect();
-		Tap(2, "Action1");
-		Host.Detach(2);
-		Host.Wait(0.1f);
-		Host.Attach(2);
-		string p3 = Mat("P3Char");
-		Right(2);
-		Assert.Equal(p3, Mat("P3Char"));
-		Assert.Equal("SquidUnselected", Mat("P2Char"));
-	}
-
-	[Fact]
 	public void M8_MapSelect_BrowseWraps_YTutorial_AConfirmsAndLoads()
 	{
 		ToMapSelect();

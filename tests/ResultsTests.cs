@@ -200,22 +200,29 @@ public class ResultsTests
 	}
 
 	[Fact]
-	public void YHandsTheLastMatchsPadsToMapSelect_ThePresserChoosesAndEveryPlayerIsBound()
+	public void YFromAPadThatDidNotPlay_ThatPadChoosesTheMap_AndEachPlayerKeepsHisPad()
 	{
-		Results(new[,] { { 3, 1, 0, 3 }, { 1, 3, 0, 1 }, { 0, 0, 0, 0 }, { 0, 0, 0, 0 } });
-		for (int p = 1; p <= 4; p++)
-			Host.Attach(p);
-		Host.Wait(1);
-		Match.Tap(2, "Action4", after: 0.1f);
+		// Three play a one-kill deathmatch; pad 4, attached, is not in it and presses Y on the results.
+		Match.Fight(2, 3, "DMScore\t1\n");
+		Host.Attach(4);
+		Match.Place(1, -3, -7);
+		Match.Place(2, 0, -7);
+		Host.Wait(0.1f);
+		Match.Dash(1, 1);
+		Match.Leave(8);
+		Host.Wait(1.5f);
+		Match.Tap(4, "Action4", after: 0.1f);
 		Match.Leave(3);
 		Host.Wait(1);
-		Match.Tap(1, "LeftStickX", -1, 0.4f);
-		Match.Tap(2, "LeftStickX", 1, 0.4f);
-		Match.Tap(2, "Action1", after: 0.1f);
+		Match.Tap(1, "LeftStickX", 1, 0.4f);
+		Assert.Equal("LION'S DEN", Obj("MapName").GetComponent<TextMesh>().text);
+		Match.Tap(4, "LeftStickX", 1, 0.4f);
+		Assert.Equal("BAMBOO FOREST", Obj("MapName").GetComponent<TextMesh>().text);
+		Match.Tap(4, "Action1", after: 0.1f);
 		Match.Leave(3);
 		Assert.Equal(2, Application.loadedLevel);
 		Host.Wait(Engine.FrameTime);
-		for (int n = 1; n <= 4; n++)
+		for (int n = 1; n <= 3; n++)
 			Assert.Same(Host.Pads[n - 1], Match.Db(n).MyInputDevice);
 	}
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1 }
+	public enum ForceMode { Impulse = 1 }
 
 	[Flags]
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -123,10 +123,10 @@ namespace UnityEngine
 		public float mass = 1;
 		public float drag;
 
-		/// <summary>An impulse changes the velocity at once; a force acts for one frame.</summary>
+		/// <summary>An impulse changes the velocity at once.</summary>
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Engine.FrameTime;
+			velocity += force / mass;
 		}
 
 		internal void Step(float dt)
