@@ -30,7 +30,7 @@ public class AndroidMenuController
 	{
 		if(!controllers.Contains(obj))
 		{
-		 if(InputManager.ActiveDevice.HasControl(InputControlType.RightBumper)){
+		 if(obj.HasControl(InputControlType.RightBumper)){
 		 controllers.Add(obj);
 			}
 		}

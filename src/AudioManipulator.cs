@@ -49,7 +49,7 @@ public class AudioManipulator : MonoBehaviour {
 
 		EditSound(Music, (values[1] * values[0]));
 		// Ambient sits 0.4 under music: defaults give .6 × .9 − .4 = .14.
-		EditSound(Ambient, (values[1] * values[0]) > 0 ? (values[1] * values[0]) - 0.4f : 0.7f );
+		EditSound(Ambient, (values[1] * values[0]) > 0 ? (values[1] * values[0]) - 0.4f : 0f );
 
 		// Shares the array, so later edits reach Global.
 		Global.audioValues = values;

@@ -250,7 +250,7 @@ public class Border : MonoBehaviour {
 				tR.enabled = false;
 
 				obj.transform.position = newPos;
-				if(eliminateMomentum)
+				if(eliminateMomentum && obj.GetComponent<Rigidbody>() != null)
 				{
 					obj.GetComponent<Rigidbody>().velocity = Vector3.zero;
 
@@ -261,8 +261,8 @@ public class Border : MonoBehaviour {
 		}
 		catch(System.Exception error)
 		{
-			// If anything fails, such as a missing trail, particle system or rigidbody, the error
-			// is logged and the object is still moved.
+			// If anything fails, such as a missing trail or particle system, the error is logged
+			// and the object is still moved.
 			Debug.LogError(error); obj.transform.position = newPos;
 		}
 		

@@ -81,8 +81,7 @@ public class DashAndBlock : MonoBehaviour
 	[System.NonSerialized]
 	public int crystals;
 	/// <summary>
-	/// Hits left before this fighter dies in Juggernaut. Only JuggerHit changes it, so it is never
-	/// reset to 10 here.
+	/// Hits left before this fighter dies in Juggernaut; ReSpawn sets it back to 10.
 	/// </summary>
 	private int juggerHits = 10;
 	public float KOTHTimeRemaining = 5;
@@ -597,10 +596,8 @@ public class DashAndBlock : MonoBehaviour
 			BlockValues.BlockStunDurationTime = Time.timeSinceLevelLoad + BlockValues.BlockDuration + 7;
 			blockEnable = false;
 			
-			// With a single sound this loop spins forever, because index 0 repeats the previous
-			// pick.
 			int soundEffectInt = Random.Range(0, BlockSounds.Length);
-			while(soundEffectInt == oldBlockSound)
+			while(soundEffectInt == oldBlockSound && BlockSounds.Length > 1)
 			{
 				soundEffectInt = Random.Range(0, BlockSounds.Length);
 			}
@@ -629,7 +626,7 @@ public class DashAndBlock : MonoBehaviour
 		if(!dashing){
 			if(direction.magnitude != 0){
 				int soundEffectInt = Random.Range(0, DashSounds.Length);
-				while(soundEffectInt == oldDashSound)
+				while(soundEffectInt == oldDashSound && DashSounds.Length > 1)
 				{
 					soundEffectInt = Random.Range(0, DashSounds.Length);
 				}
@@ -852,6 +849,7 @@ public class DashAndBlock : MonoBehaviour
 	}
 	public void ReSpawn()
 	{
+		juggerHits = 10;
 
 		for(int i = 0; i < ThingsToDestroyOnDeath.Count; i++)
 		{

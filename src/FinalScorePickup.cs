@@ -244,13 +244,15 @@ public class FinalScorePickup : MonoBehaviour {
 		// Set Jumps Emblem
 		if (playerScores [0].hasEmblem == false) {
 			if (playerScores [0].jumps > 0 && playerScores[0].isPlaying) {
-				// Jump ties share the emblem with second place only; a third tied player gets
-				// none.
+				// Jump ties share the emblem with second place only, if it holds none; a third
+				// tied player gets none.
 				if (playerScores [0].jumps == playerScores [1].jumps) {
-					Instantiate (animated.mostJumps.gameObject, playerScores [1].emblemPos.position, Quaternion.identity);
+					if (playerScores [1].hasEmblem == false) {
+						Instantiate (animated.mostJumps.gameObject, playerScores [1].emblemPos.position, Quaternion.identity);
+						playerScores [1].hasEmblem = true;
+					}
 					animated.mostJumps.position = playerScores [0].emblemPos.position;
 					playerScores [0].hasEmblem = true;
-					playerScores [1].hasEmblem = true;
 				} else {
 					animated.mostJumps.position = playerScores [0].emblemPos.position;
 					playerScores [0].hasEmblem = true;

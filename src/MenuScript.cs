@@ -1892,7 +1892,7 @@ public class MenuScript : MonoBehaviour
                     }
                     else if (audioOptionsValues[optionsSelectorPos] < 1f)
                     {
-                        audioOptionsValues[optionsSelectorPos] += 0.05f;
+                        audioOptionsValues[optionsSelectorPos] = Mathf.Min(audioOptionsValues[optionsSelectorPos] + 0.05f, 1f);
                     }
                     int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
                     animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
@@ -1926,7 +1926,7 @@ public class MenuScript : MonoBehaviour
                     }
                     else if (audioOptionsValues[optionsSelectorPos] > 0f)
                     {
-                        audioOptionsValues[optionsSelectorPos] -= 0.05f;
+                        audioOptionsValues[optionsSelectorPos] = Mathf.Max(audioOptionsValues[optionsSelectorPos] - 0.05f, 0f);
                     }
                     int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
                     animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
@@ -1952,6 +1952,7 @@ public class MenuScript : MonoBehaviour
                     // The row resets to 0 when leaving. Coming back from 101 places the selector
                     // at row 4 again.
                     optionsSelectorPos = 0;
+                    moveID[playerThatPressedOptions] = -1;
                     Transition(menuIndex, 101);
                 }
                 else if (optionsSelectorPos == 3)
@@ -2126,7 +2127,7 @@ public class MenuScript : MonoBehaviour
                         }
                         else if (audioOptionsValues[optionsSelectorPos] < 1f)
                         {
-                            audioOptionsValues[optionsSelectorPos] += 0.05f;
+                            audioOptionsValues[optionsSelectorPos] = Mathf.Min(audioOptionsValues[optionsSelectorPos] + 0.05f, 1f);
                         }
                         int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
                         animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
@@ -2157,7 +2158,7 @@ public class MenuScript : MonoBehaviour
                         }
                         else if (audioOptionsValues[optionsSelectorPos] > 0f)
                         {
-                            audioOptionsValues[optionsSelectorPos] -= 0.05f;
+                            audioOptionsValues[optionsSelectorPos] = Mathf.Max(audioOptionsValues[optionsSelectorPos] - 0.05f, 0f);
                         }
                         int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
                         animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
@@ -2427,6 +2428,7 @@ public class MenuScript : MonoBehaviour
                     // The row resets to 0 here after the call. Transition itself does not read it.
                     Transition(menuIndex, 102);
                     optionsSelectorPos = 0;
+                    moveID[playerThatPressedOptions] = -1;
                 }
             }
         }

@@ -54,8 +54,10 @@ public class SpriteData {
 
 	public void RecreateSpirte()
 	{
-		// Hides the old sprite before a new one is added with current sizes, offset and rates.
+		// Hides and removes the old sprite before a new one is added with current sizes, offset
+		// and rates.
 		Stop();
+		manager.RemoveSprite(clientSprite);
 		var animation = buildAnimation(AnimationName, LoopCycles, FrameRate, StartFrame, CellSize, Collums, Rows, TotalCells, FrameRateActual);
 		clientSprite = SetUpSprite(manager, client, WorldWidth, WorldHeight, lowerLeftUV, UVDimentions, offSet, BillBoarded, animation);
 		UnHide();		

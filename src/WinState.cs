@@ -423,6 +423,11 @@ public class WinState : MonoBehaviour
     }
 
 
+    void OnDestroy()
+    {
+        InputManager.OnDeviceDetached -= InputManager_OnDeviceDetached;
+    }
+
     // Called when an input device is disconnected.
     private void InputManager_OnDeviceDetached(InputDevice obj)
     {
@@ -438,7 +443,8 @@ public class WinState : MonoBehaviour
                 dc.transform.position = new Vector3(-3.6f, -5, -10.8f);
 
                 // Pause runs before error is set, because Pause does nothing once error is true.
-                Pause();
+                if (!paused)
+                    Pause();
 
                 error = true;
             }
@@ -506,7 +512,8 @@ public class WinState : MonoBehaviour
 
         dc.transform.position = new Vector3(-3.6f, -5, -10.8f);
 
-        Pause();
+        if (!paused)
+            Pause();
 
         error = true;
     }

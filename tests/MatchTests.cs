@@ -252,6 +252,26 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void ASingleDashOrBlockSound_PlaysEveryTime()
+	{
+		Match.Fight(2);
+		DashAndBlock p1 = Match.Db(1);
+		p1.DashSounds = p1.DashSounds.Take(1).ToArray();
+		p1.BlockSounds = p1.BlockSounds.Take(1).ToArray();
+		Match.Place(1, -5, -7);
+		Match.Place(2, 17, -7);
+		// Run with a time limit, so the test fails rather than hangs if the pick spins.
+		Assert.True(System.Threading.Tasks.Task.Run(() =>
+		{
+			Match.Dash(1, 1, 0, 0.1f);
+			Assert.True(p1.DashSounds[0].isPlaying);
+			Host.Wait(1.2f);
+			Match.Tap(1, "LeftBumper", after: 0.1f);
+			Assert.True(p1.BlockSounds[0].isPlaying);
+		}).Wait(20000));
+	}
+
+	[Fact]
 	public void TwoDashes_Clash_BothAreBashedBackAndNobodyDies()
 	{
 		WinState win = Match.Fight(2);
@@ -552,5 +572,16 @@ public class MatchTests
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(new bool[4], Global.playingPlayers);
+	}
+
+	[Fact]
+	public void APadLostWhilePaused_StaysPaused()
+	{
+		WinState win = Match.Fight(2);
+		Match.Tap(1, "Command", after: 0.1f);
+		Host.Detach(2);
+		Host.Wait(0.1f);
+		Assert.True(win.paused && win.Error);
+		Assert.Equal(0, Time.timeScale);
 	}
 }

@@ -351,6 +351,7 @@ public class MenuTests : IDisposable
 		Hold(1, "LeftStickX", -1, 3f);
 		Assert.Equal("0%", Text("OptionMasterValue"));
 		Assert.Equal(0f, Global.audioValues[0], 4);
+		Assert.Equal(0f, Harness.Find<AudioSource>("Background").volume);
 
 		Up();
 		Tap(1, "Action1");

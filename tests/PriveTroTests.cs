@@ -164,9 +164,9 @@ public class StringHandlingTests
 	}
 
 	[Fact]
-	public void EmptyArrayHasNoClosingBrace()
+	public void EmptyArrayIsClosedToo()
 	{
-		Assert.Equal("{ ", StringHandling.ArrayToString(new int[0]));
-		Assert.Equal("{ ", StringHandling.ArrayToString(new GameObject[0]));
+		Assert.Equal("{ }", StringHandling.ArrayToString(new int[0]));
+		Assert.Equal("{ }", StringHandling.ArrayToString(new GameObject[0]));
 	}
 }

@@ -7,8 +7,7 @@ public class StringHandling
 
 
 /// <summary>
-/// An empty array returns "{ " with no closing brace, since the brace is only added after the last
-/// element. A null element throws on ToString.
+/// An empty array returns "{ }". A null element throws on ToString.
 /// </summary>
 public static string ArrayToString( object[] array){
 string outString = "{ ";
@@ -22,7 +21,7 @@ string outString = "{ ";
 			else {
 				outString = outString + array[i].ToString() + ", ";}
 		}
-	return outString;
+	return array.Length == 0 ? outString + "}" : outString;
 }
 
 
@@ -36,7 +35,7 @@ string outString = "{ ";
 			else {
 				outString = outString + array[i].ToString() + ", ";}
 		}
-	return outString;
+	return array.Length == 0 ? outString + "}" : outString;
 }
 
 public static string ArrayToString( bool[] array){
@@ -49,7 +48,7 @@ string outString = "{ ";
 			else {
 				outString = outString + array[i].ToString() + ", ";}
 		}
-	return outString;
+	return array.Length == 0 ? outString + "}" : outString;
 }
 
 public static string ArrayToString( float[] array){
@@ -62,7 +61,7 @@ string outString = "{ ";
 			else {
 				outString = outString + array[i].ToString() + ", ";}
 		}
-	return outString;
+	return array.Length == 0 ? outString + "}" : outString;
 }
 
 public static string ArrayToString( Vector3[] array){
@@ -75,7 +74,7 @@ string outString = "{ ";
 			else {
 				outString = outString + array[i].ToString() + ", ";}
 		}
-	return outString;
+	return array.Length == 0 ? outString + "}" : outString;
 }
 
 /// <summary>
@@ -92,7 +91,7 @@ string outString = "{ ";
 			else {
 				outString = outString + array[i].name + ", ";}
 		}
-	return outString;
+	return array.Length == 0 ? outString + "}" : outString;
 }
 
 

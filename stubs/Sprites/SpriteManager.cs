@@ -27,6 +27,12 @@ public class SpriteManager : MonoBehaviour
 		return s;
 	}
 
+	/// <summary>Takes the sprite out of the manager; it is no longer drawn or advanced.</summary>
+	public void RemoveSprite(Sprite s)
+	{
+		sprites.Remove(s);
+	}
+
 	/// <summary>Hides the sprite; a null sprite throws.</summary>
 	public void HideSprite(Sprite s)
 	{
