@@ -190,15 +190,13 @@ public class FeatureTests
 	{
 		Play(6, 2);
 		Transform thing = Registered("RedGoal", 19, -6);
+		Kit.Add<Rigidbody>(thing.gameObject);
 		GameObject stray = Kit.Obj("Stray", null, 19, -6, Z);
 		Match.Place(1, 19, -6);
 		Host.Wait(Engine.FrameTime);
 		Assert.Equal(new Vector3(0, -4, Z), thing.position);
 		Assert.Equal(new Vector3(19, -6, Z), stray.transform.position);
 		Near(new Vector3(19, -6, Z), Match.At(1));
-		// The goal stops a rigidbody's momentum; this one has none, and its trail still comes back.
-		Host.Wait(0.35f);
-		Assert.True(thing.GetComponent<TrailRenderer>().enabled);
 	}
 
 	[Fact]

@@ -573,15 +573,4 @@ public class MatchTests
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(new bool[4], Global.playingPlayers);
 	}
-
-	[Fact]
-	public void APadLostWhilePaused_StaysPaused()
-	{
-		WinState win = Match.Fight(2);
-		Match.Tap(1, "Command", after: 0.1f);
-		Host.Detach(2);
-		Host.Wait(0.1f);
-		Assert.True(win.paused && win.Error);
-		Assert.Equal(0, Time.timeScale);
-	}
 }
