@@ -232,7 +232,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void DashAndBlockSounds_AnyOfTheThreeCanPlay()
+	public void DashAndBlockSounds_AnyOfTheThreeCanPlay_ASingleOnePlaysEveryTime()
 	{
 		Match.Fight(2);
 		DashAndBlock p1 = Match.Db(1);
@@ -249,25 +249,21 @@ public class MatchTests
 			Host.Wait(2);
 		}
 		Assert.Equal(6, heard.Count);
-	}
 
-	[Fact]
-	public void ASingleDashOrBlockSound_PlaysEveryTime()
-	{
-		Match.Fight(2);
-		DashAndBlock p1 = Match.Db(1);
 		p1.DashSounds = p1.DashSounds.Take(1).ToArray();
 		p1.BlockSounds = p1.BlockSounds.Take(1).ToArray();
-		Match.Place(1, -5, -7);
-		Match.Place(2, 17, -7);
 		// Run with a time limit, so the test fails rather than hangs if the pick spins.
 		Assert.True(System.Threading.Tasks.Task.Run(() =>
 		{
-			Match.Dash(1, 1, 0, 0.1f);
-			Assert.True(p1.DashSounds[0].isPlaying);
-			Host.Wait(1.2f);
-			Match.Tap(1, "LeftBumper", after: 0.1f);
-			Assert.True(p1.BlockSounds[0].isPlaying);
+			for (int i = 0; i < 2; i++)
+			{
+				Match.Dash(1, i == 0 ? 1 : -1, 0, 0.1f);
+				Assert.True(p1.DashSounds[0].isPlaying);
+				Host.Wait(1.2f);
+				Match.Tap(1, "LeftBumper", after: 0.1f);
+				Assert.True(p1.BlockSounds[0].isPlaying);
+				Host.Wait(2);
+			}
 		}).Wait(20000));
 	}
 
