@@ -131,11 +131,11 @@ public class MenuScript : MonoBehaviour
         public TextMesh[] gameOptionsMenu;
         public GameObject[] gameOptionsMenuValues;
 
-        public Animation gotopnsOptions;
-        public GameObject gotopnsOptionsSelector;
-        public Transform[] gotonpsOptionsSelectorPos;
-        public TextMesh[] gotonpsOptionsMenu;
-        public TextMesh[] gotonpsOptionsMenuValues;
+        public Animation gameModeOptions;
+        public GameObject gameModeOptionsSelector;
+        public Transform[] gameModeOptionsSelectorPos;
+        public TextMesh[] gameModeOptionsMenu;
+        public TextMesh[] gameModeOptionsMenuValues;
 
         public Transform[] OptionsSelectorPos;
 
@@ -182,7 +182,7 @@ public class MenuScript : MonoBehaviour
     /// <summary>
     /// Only the first four entries are loaded from Global. The fifth keeps its initial value.
     /// </summary>
-    int[] gotonpsOptionsValues = { 20, 3, 10, 5, 15 };
+    int[] gameModeOptionsValues = { 20, 3, 10, 5, 15 };
 
     /// <summary>
     /// Which highlight transition is running for each slot. The value -1 means a value was edited
@@ -330,11 +330,11 @@ public class MenuScript : MonoBehaviour
         animated.gameOptionsMenuValues[4].GetComponent<TextMesh>().text = "" + Mathf.RoundToInt(Global.gameMods.gravity * 100) + "%";
         animated.gameOptionsMenuValues[5].GetComponent<TextMesh>().text = Global.gameMods.flipped ? "ON" : "OFF";
 
-        animated.gotonpsOptionsMenuValues[0].text = "" + Global.gameMods.CHScoreTW;
-        animated.gotonpsOptionsMenuValues[1].text = "" + Global.gameMods.KOTHScoreTW;
-        animated.gotonpsOptionsMenuValues[2].text = "" + Global.gameMods.DMScoreTW;
-        animated.gotonpsOptionsMenuValues[3].text = "" + Global.gameMods.TDMScoreTW;
-        animated.gotonpsOptionsMenuValues[4].text = "" + Global.gameMods.SOCScoreTW;
+        animated.gameModeOptionsMenuValues[0].text = "" + Global.gameMods.CHScoreTW;
+        animated.gameModeOptionsMenuValues[1].text = "" + Global.gameMods.KOTHScoreTW;
+        animated.gameModeOptionsMenuValues[2].text = "" + Global.gameMods.DMScoreTW;
+        animated.gameModeOptionsMenuValues[3].text = "" + Global.gameMods.TDMScoreTW;
+        animated.gameModeOptionsMenuValues[4].text = "" + Global.gameMods.SOCScoreTW;
 
         manipulator = GameObject.Find("AudioManipulator").GetComponent<AudioManipulator>();
 
@@ -487,7 +487,7 @@ public class MenuScript : MonoBehaviour
             return true;
         if (animated.MapScreenMap.isPlaying)
             return true;
-        if (animated.gameOptions.isPlaying || animated.gotopnsOptions.isPlaying)
+        if (animated.gameOptions.isPlaying || animated.gameModeOptions.isPlaying)
             return true;
         if (animated.gameModeTutorial.isPlaying)
             return true;
@@ -519,11 +519,11 @@ public class MenuScript : MonoBehaviour
         animated.gameOptionsMenuValues[4].GetComponent<TextMesh>().text = "" + Mathf.RoundToInt(Global.gameMods.gravity * 100) + "%";
         animated.gameOptionsMenuValues[5].GetComponent<TextMesh>().text = Global.gameMods.flipped ? "ON" : "OFF";
 
-        animated.gotonpsOptionsMenuValues[0].text = "" + Global.gameMods.CHScoreTW;
-        animated.gotonpsOptionsMenuValues[1].text = "" + Global.gameMods.KOTHScoreTW;
-        animated.gotonpsOptionsMenuValues[2].text = "" + Global.gameMods.DMScoreTW;
-        animated.gotonpsOptionsMenuValues[3].text = "" + Global.gameMods.TDMScoreTW;
-        animated.gotonpsOptionsMenuValues[4].text = "" + Global.gameMods.SOCScoreTW;
+        animated.gameModeOptionsMenuValues[0].text = "" + Global.gameMods.CHScoreTW;
+        animated.gameModeOptionsMenuValues[1].text = "" + Global.gameMods.KOTHScoreTW;
+        animated.gameModeOptionsMenuValues[2].text = "" + Global.gameMods.DMScoreTW;
+        animated.gameModeOptionsMenuValues[3].text = "" + Global.gameMods.TDMScoreTW;
+        animated.gameModeOptionsMenuValues[4].text = "" + Global.gameMods.SOCScoreTW;
 
         PlayerPrefs.SetFloat("AudioMaster", Global.audioValues[0]);
         PlayerPrefs.SetFloat("AudioMusic", Global.audioValues[1]);
@@ -2676,7 +2676,7 @@ public class MenuScript : MonoBehaviour
         {
             animated.soundEffects[2].Play();
             // Resets this screen's highlight to row 0 before leaving.
-            ResetGotonps(0, optionsSelectorPos);
+            ResetGameModeOps(0, optionsSelectorPos);
             optionsSelectorPos = animated.gameOptionsSelectorPos.Length - 1;
             Transition(menuIndex, 101);
             return;
@@ -2696,20 +2696,20 @@ public class MenuScript : MonoBehaviour
                 animated.soundEffects[0].Play();
                 optionsSelectorPos += 1;
 
-                if (optionsSelectorPos <= animated.gotonpsOptionsSelectorPos.Length - 1)
+                if (optionsSelectorPos <= animated.gameModeOptionsSelectorPos.Length - 1)
                 {
-                    Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                    Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                    iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
+                    iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
                     moveID[playerThatPressedOptions] = 0;
                 }
-                else if (optionsSelectorPos > animated.gotonpsOptionsSelectorPos.Length - 1)
+                else if (optionsSelectorPos > animated.gameModeOptionsSelectorPos.Length - 1)
                 {
                     optionsSelectorPos = 0;
 
-                    Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                    Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                    iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
+                    iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
                     moveID[playerThatPressedOptions] = 1;
                 }
 
@@ -2722,18 +2722,18 @@ public class MenuScript : MonoBehaviour
 
                 if (optionsSelectorPos >= 0)
                 {
-                    Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                    Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                    iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
+                    iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
                     moveID[playerThatPressedOptions] = 2;
                 }
                 else if (optionsSelectorPos < 0)
                 {
-                    optionsSelectorPos = animated.gotonpsOptionsSelectorPos.Length - 1;
+                    optionsSelectorPos = animated.gameModeOptionsSelectorPos.Length - 1;
 
-                    Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                    Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                    iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
+                    iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions, "easetype", iTween.EaseType.easeInOutCirc));
                     moveID[playerThatPressedOptions] = 3;
                 }
 
@@ -2746,44 +2746,44 @@ public class MenuScript : MonoBehaviour
             switch (moveID[playerThatPressedOptions])
             {
                 case 0:
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenu[optionsSelectorPos - 1].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[optionsSelectorPos - 1].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                    animated.gotonpsOptionsMenu[optionsSelectorPos - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos - 1].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[optionsSelectorPos - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos - 1].transform.localPosition.y);
 
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                     break;
                 case 1:
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].color = Color.Lerp(animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].color = Color.Lerp(animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                    animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[animated.gotonpsOptionsMenu.Length - 1].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[animated.gameModeOptionsMenu.Length - 1].transform.localPosition.y);
 
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenuValues[animated.gotonpsOptionsSelectorPos.Length - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[animated.gameModeOptionsSelectorPos.Length - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                     break;
                 case 2:
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenu[optionsSelectorPos + 1].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[optionsSelectorPos + 1].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                    animated.gotonpsOptionsMenu[optionsSelectorPos + 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos + 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos + 1].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[optionsSelectorPos + 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos + 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos + 1].transform.localPosition.y);
 
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos + 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos + 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                     break;
                 case 3:
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenu[0].color = Color.Lerp(animated.gotonpsOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenu[0].color = Color.Lerp(animated.gameModeOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                    animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                    animated.gotonpsOptionsMenu[0].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[0].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[0].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                    animated.gameModeOptionsMenu[0].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[0].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[0].transform.localPosition.y);
 
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                    animated.gotonpsOptionsMenuValues[0].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                    animated.gameModeOptionsMenuValues[0].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                     break;
                 default:
                     break;
@@ -2797,17 +2797,17 @@ public class MenuScript : MonoBehaviour
                 animated.soundEffects[0].Play();
 
                 // For example 100 stays 100, 20 becomes 21, and 1 does not go below 1.
-                if (gotonpsOptionsValues[optionsSelectorPos] >= 100)
+                if (gameModeOptionsValues[optionsSelectorPos] >= 100)
                 {
-                    gotonpsOptionsValues[optionsSelectorPos] = 100;
+                    gameModeOptionsValues[optionsSelectorPos] = 100;
                 }
-                else if (gotonpsOptionsValues[optionsSelectorPos] < 100)
+                else if (gameModeOptionsValues[optionsSelectorPos] < 100)
                 {
-                    gotonpsOptionsValues[optionsSelectorPos]++;
+                    gameModeOptionsValues[optionsSelectorPos]++;
                 }
 
-                int temp = gotonpsOptionsValues[optionsSelectorPos];
-                animated.gotonpsOptionsMenuValues[optionsSelectorPos].text = temp.ToString();
+                int temp = gameModeOptionsValues[optionsSelectorPos];
+                animated.gameModeOptionsMenuValues[optionsSelectorPos].text = temp.ToString();
                 moved[playerThatPressedOptions] = true;
                 // The new value reaches Global.gameMods through SetGameMods.
                 SetGameMods();
@@ -2817,17 +2817,17 @@ public class MenuScript : MonoBehaviour
             {
                 animated.soundEffects[0].Play();
 
-                if (gotonpsOptionsValues[optionsSelectorPos] <= 1)
+                if (gameModeOptionsValues[optionsSelectorPos] <= 1)
                 {
-                    gotonpsOptionsValues[optionsSelectorPos] = 1;
+                    gameModeOptionsValues[optionsSelectorPos] = 1;
                 }
-                else if (gotonpsOptionsValues[optionsSelectorPos] > 1)
+                else if (gameModeOptionsValues[optionsSelectorPos] > 1)
                 {
-                    gotonpsOptionsValues[optionsSelectorPos]--;
+                    gameModeOptionsValues[optionsSelectorPos]--;
                 }
 
-                int temp = gotonpsOptionsValues[optionsSelectorPos];
-                animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString();
+                int temp = gameModeOptionsValues[optionsSelectorPos];
+                animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString();
                 moved[playerThatPressedOptions] = true;
                 SetGameMods();
                 StartCoroutine(waitInOptions());
@@ -2844,7 +2844,7 @@ public class MenuScript : MonoBehaviour
         if (pressB && !IsPlayingAnything() && !moved[playerThatPressedOptions2.menuID]) //Back to Title
         {
             animated.soundEffects[2].Play();
-            ResetGotonps(0, optionsSelectorPos);
+            ResetGameModeOps(0, optionsSelectorPos);
             optionsSelectorPos = animated.gameOptionsSelectorPos.Length - 1;
             Transition(menuIndex, 101);
             return;
@@ -2866,20 +2866,20 @@ public class MenuScript : MonoBehaviour
                     animated.soundEffects[0].Play();
                     optionsSelectorPos += 1;
 
-                    if (optionsSelectorPos <= animated.gotonpsOptionsSelectorPos.Length - 1)
+                    if (optionsSelectorPos <= animated.gameModeOptionsSelectorPos.Length - 1)
                     {
-                        Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                        Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                        iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
+                        iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
                         moveID[playerThatPressedOptions2.menuID] = 0;
                     }
-                    else if (optionsSelectorPos > animated.gotonpsOptionsSelectorPos.Length - 1)
+                    else if (optionsSelectorPos > animated.gameModeOptionsSelectorPos.Length - 1)
                     {
                         optionsSelectorPos = 0;
 
-                        Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                        Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                        iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
+                        iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
                         moveID[playerThatPressedOptions2.menuID] = 1;
                     }
 
@@ -2892,18 +2892,18 @@ public class MenuScript : MonoBehaviour
 
                     if (optionsSelectorPos >= 0)
                     {
-                        Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                        Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                        iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
+                        iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
                         moveID[playerThatPressedOptions2.menuID] = 2;
                     }
                     else if (optionsSelectorPos < 0)
                     {
-                        optionsSelectorPos = animated.gotonpsOptionsSelectorPos.Length - 1;
+                        optionsSelectorPos = animated.gameModeOptionsSelectorPos.Length - 1;
 
-                        Vector3 newPos = animated.gotonpsOptionsSelectorPos[optionsSelectorPos].localPosition;
+                        Vector3 newPos = animated.gameModeOptionsSelectorPos[optionsSelectorPos].localPosition;
 
-                        iTween.MoveTo(animated.gotopnsOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
+                        iTween.MoveTo(animated.gameModeOptionsSelector, iTween.Hash("position", newPos, "isLocal", true, "time", 0.2f, "onComplete", "OnMoveComplete", "onCompleteTarget", this.gameObject, "oncompleteparams", playerThatPressedOptions2.menuID, "easetype", iTween.EaseType.easeInOutCirc));
                         moveID[playerThatPressedOptions2.menuID] = 3;
                     }
 
@@ -2916,44 +2916,44 @@ public class MenuScript : MonoBehaviour
                 switch (moveID[playerThatPressedOptions2.menuID])
                 {
                     case 0:
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenu[optionsSelectorPos - 1].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[optionsSelectorPos - 1].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                        animated.gotonpsOptionsMenu[optionsSelectorPos - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos - 1].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[optionsSelectorPos - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos - 1].transform.localPosition.y);
 
-                        animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenuValues[optionsSelectorPos - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[optionsSelectorPos - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                         break;
                     case 1:
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].color = Color.Lerp(animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].color = Color.Lerp(animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                        animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[animated.gotonpsOptionsMenu.Length - 1].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[animated.gameModeOptionsMenu.Length - 1].transform.localPosition.y);
 
-                        animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenuValues[animated.gotonpsOptionsSelectorPos.Length - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[animated.gotonpsOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[animated.gameModeOptionsSelectorPos.Length - 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[animated.gameModeOptionsSelectorPos.Length - 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                         break;
                     case 2:
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenu[optionsSelectorPos + 1].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[optionsSelectorPos + 1].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                        animated.gotonpsOptionsMenu[optionsSelectorPos + 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos + 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos + 1].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[optionsSelectorPos + 1].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos + 1].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos + 1].transform.localPosition.y);
 
-                        animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenuValues[optionsSelectorPos + 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[optionsSelectorPos + 1].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos + 1].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                         break;
                     case 3:
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenu[0].color = Color.Lerp(animated.gotonpsOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenu[0].color = Color.Lerp(animated.gameModeOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
 
-                        animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[optionsSelectorPos].transform.localPosition.y);
-                        animated.gotonpsOptionsMenu[0].transform.localPosition = new Vector3(Mathf.Lerp(animated.gotonpsOptionsMenu[0].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gotonpsOptionsMenu[0].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.x, -3.59f, optionsMenuTextTimer), animated.gameModeOptionsMenu[optionsSelectorPos].transform.localPosition.y);
+                        animated.gameModeOptionsMenu[0].transform.localPosition = new Vector3(Mathf.Lerp(animated.gameModeOptionsMenu[0].transform.localPosition.x, -3.89f, optionsMenuTextTimer), animated.gameModeOptionsMenu[0].transform.localPosition.y);
 
-                        animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
-                        animated.gotonpsOptionsMenuValues[0].GetComponent<TextMesh>().color = Color.Lerp(animated.gotonpsOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[optionsSelectorPos].color, new Color(1, 1, 1, 1), optionsMenuTextTimer);
+                        animated.gameModeOptionsMenuValues[0].GetComponent<TextMesh>().color = Color.Lerp(animated.gameModeOptionsMenu[0].color, new Color(.4f, .4f, .4f, .6f), optionsMenuTextTimer);
                         break;
                     default:
                         break;
@@ -2966,17 +2966,17 @@ public class MenuScript : MonoBehaviour
                 {
                     animated.soundEffects[0].Play();
 
-                    if (gotonpsOptionsValues[optionsSelectorPos] >= 100)
+                    if (gameModeOptionsValues[optionsSelectorPos] >= 100)
                     {
-                        gotonpsOptionsValues[optionsSelectorPos] = 100;
+                        gameModeOptionsValues[optionsSelectorPos] = 100;
                     }
-                    else if (gotonpsOptionsValues[optionsSelectorPos] < 100)
+                    else if (gameModeOptionsValues[optionsSelectorPos] < 100)
                     {
-                        gotonpsOptionsValues[optionsSelectorPos]++;
+                        gameModeOptionsValues[optionsSelectorPos]++;
                     }
 
-                    int temp = gotonpsOptionsValues[optionsSelectorPos];
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos].text = temp.ToString();
+                    int temp = gameModeOptionsValues[optionsSelectorPos];
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].text = temp.ToString();
                     moved[playerThatPressedOptions2.menuID] = true;
                     SetGameMods();
                     StartCoroutine(waitInOptions());
@@ -2985,17 +2985,17 @@ public class MenuScript : MonoBehaviour
                 {
                     animated.soundEffects[0].Play();
 
-                    if (gotonpsOptionsValues[optionsSelectorPos] <= 1)
+                    if (gameModeOptionsValues[optionsSelectorPos] <= 1)
                     {
-                        gotonpsOptionsValues[optionsSelectorPos] = 1;
+                        gameModeOptionsValues[optionsSelectorPos] = 1;
                     }
-                    else if (gotonpsOptionsValues[optionsSelectorPos] > 1)
+                    else if (gameModeOptionsValues[optionsSelectorPos] > 1)
                     {
-                        gotonpsOptionsValues[optionsSelectorPos]--;
+                        gameModeOptionsValues[optionsSelectorPos]--;
                     }
 
-                    int temp = gotonpsOptionsValues[optionsSelectorPos];
-                    animated.gotonpsOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString();
+                    int temp = gameModeOptionsValues[optionsSelectorPos];
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString();
                     moved[playerThatPressedOptions2.menuID] = true;
                     SetGameMods();
                     StartCoroutine(waitInOptions());
@@ -3078,7 +3078,7 @@ public class MenuScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies Global into the local arrays. gotonpsOptionsValues[4] is not loaded here and keeps
+    /// Copies Global into the local arrays. gameModeOptionsValues[4] is not loaded here and keeps
     /// its field value.
     /// </summary>
     void LoadGameModVals()
@@ -3090,11 +3090,11 @@ public class MenuScript : MonoBehaviour
         gameOptionsValues[4] = Global.gameMods.gravity;
         gameFlipped = Global.gameMods.flipped;
 
-        gotonpsOptionsValues[0] = Global.gameMods.CHScoreTW;
-        gotonpsOptionsValues[1] = Global.gameMods.KOTHScoreTW;
-        gotonpsOptionsValues[2] = Global.gameMods.DMScoreTW;
-        gotonpsOptionsValues[3] = Global.gameMods.TDMScoreTW;
-        gotonpsOptionsValues[4] = Global.gameMods.SOCScoreTW;
+        gameModeOptionsValues[0] = Global.gameMods.CHScoreTW;
+        gameModeOptionsValues[1] = Global.gameMods.KOTHScoreTW;
+        gameModeOptionsValues[2] = Global.gameMods.DMScoreTW;
+        gameModeOptionsValues[3] = Global.gameMods.TDMScoreTW;
+        gameModeOptionsValues[4] = Global.gameMods.SOCScoreTW;
     }
 
     /// <summary>
@@ -3103,7 +3103,7 @@ public class MenuScript : MonoBehaviour
     /// </summary>
     void SetGameMods()
     {
-        Global.SetGameMods(gameOptionsValues[0], gameOptionsValues[1], gameOptionsValues[2], gameOptionsValues[3], gameOptionsValues[4], gameFlipped, gotonpsOptionsValues[0], gotonpsOptionsValues[1], gotonpsOptionsValues[2], gotonpsOptionsValues[3], gotonpsOptionsValues[4]);
+        Global.SetGameMods(gameOptionsValues[0], gameOptionsValues[1], gameOptionsValues[2], gameOptionsValues[3], gameOptionsValues[4], gameFlipped, gameModeOptionsValues[0], gameModeOptionsValues[1], gameModeOptionsValues[2], gameModeOptionsValues[3], gameModeOptionsValues[4]);
     }
 
     /// <summary>
@@ -3128,18 +3128,18 @@ public class MenuScript : MonoBehaviour
     /// <summary>
     /// The dimmed row takes its z from NextPos.
     /// </summary>
-    void ResetGotonps(int NextPos, int prevPos)
+    void ResetGameModeOps(int NextPos, int prevPos)
     {
         if (NextPos != prevPos)
         {
-            animated.gotonpsOptionsMenu[NextPos].color = new Color(1, 1, 1, 1);
-            animated.gotonpsOptionsMenu[prevPos].color = new Color(.4f, .4f, .4f, .6f);
+            animated.gameModeOptionsMenu[NextPos].color = new Color(1, 1, 1, 1);
+            animated.gameModeOptionsMenu[prevPos].color = new Color(.4f, .4f, .4f, .6f);
 
-            animated.gotonpsOptionsMenu[NextPos].transform.localPosition = new Vector3(-3.59f, animated.gotonpsOptionsMenu[NextPos].transform.localPosition.y, animated.gotonpsOptionsMenu[NextPos].transform.localPosition.z);
-            animated.gotonpsOptionsMenu[prevPos].transform.localPosition = new Vector3(-3.89f, animated.gotonpsOptionsMenu[prevPos].transform.localPosition.y, animated.gotonpsOptionsMenu[NextPos].transform.localPosition.z);
+            animated.gameModeOptionsMenu[NextPos].transform.localPosition = new Vector3(-3.59f, animated.gameModeOptionsMenu[NextPos].transform.localPosition.y, animated.gameModeOptionsMenu[NextPos].transform.localPosition.z);
+            animated.gameModeOptionsMenu[prevPos].transform.localPosition = new Vector3(-3.89f, animated.gameModeOptionsMenu[prevPos].transform.localPosition.y, animated.gameModeOptionsMenu[NextPos].transform.localPosition.z);
 
-            animated.gotonpsOptionsMenuValues[NextPos].GetComponent<TextMesh>().color = new Color(1, 1, 1, 1);
-            animated.gotonpsOptionsMenuValues[prevPos].GetComponent<TextMesh>().color = new Color(.4f, .4f, .4f, .6f);
+            animated.gameModeOptionsMenuValues[NextPos].GetComponent<TextMesh>().color = new Color(1, 1, 1, 1);
+            animated.gameModeOptionsMenuValues[prevPos].GetComponent<TextMesh>().color = new Color(.4f, .4f, .4f, .6f);
         }
     }
 
@@ -3426,14 +3426,14 @@ public class MenuScript : MonoBehaviour
         }
         else if (from == 101 && to == 102)
         {
-            animated.gotopnsOptions.Play("GameModesOpen");
+            animated.gameModeOptions.Play("GameModesOpen");
             animated.gameOptions.transform.FindChild("ScoreVal").GetComponent<Animation>().Play("scoreArrowOpen");
             menuIndex = to;
         }
         else if (from == 102 && to == 101)
         {
-            animated.gotopnsOptions.Play("GameModesClose");
-            animated.gotopnsOptionsSelector.transform.position = animated.gotonpsOptionsSelectorPos[0].position;
+            animated.gameModeOptions.Play("GameModesClose");
+            animated.gameModeOptionsSelector.transform.position = animated.gameModeOptionsSelectorPos[0].position;
             animated.gameOptions.transform.FindChild("ScoreVal").GetComponent<Animation>().Play("scoreArrowClose");
             menuIndex = to;
         }

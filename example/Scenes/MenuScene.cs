@@ -115,11 +115,11 @@ public static class MenuScene
 		// Score options: the score to win of each mode (soccer keeps the designer's 15).
 		GameObject score = Kit.Obj("ScoreOptions", null, 36, 0);
 		Kit.Rend(score, "ScoreOptionsBG");
-		a.gotopnsOptions = Kit.Anim(score, "GameModesOpen", .5f, "GameModesClose", .5f);
-		a.gotonpsOptionsMenu = Rows(score.transform, new[] { "ScoreCrystalHunt", "ScoreKOTH", "ScoreDeathmatch", "ScoreTDM", "ScoreSoccer" }, new[] { "CRYSTAL HUNT", "KING OF THE HILL", "DEATHMATCH", "TEAM DEATHMATCH", "SOCCER" }, -3.59f, -3.89f, .6f, .3f);
-		a.gotonpsOptionsMenuValues = Rows(score.transform, new[] { "ScoreCrystalHuntValue", "ScoreKOTHValue", "ScoreDeathmatchValue", "ScoreTDMValue", "ScoreSoccerValue" }, new[] { "20", "3", "10", "5", "15" }, 1.5f, 1.5f, .6f, .3f);
-		a.gotonpsOptionsSelectorPos = Marks(score.transform, "ScoreSelectorPos", 5, -4.2f, .6f, .3f);
-		a.gotopnsOptionsSelector = Selector("ScoreSelector", a.gotonpsOptionsSelectorPos[0]);
+		a.gameModeOptions = Kit.Anim(score, "GameModesOpen", .5f, "GameModesClose", .5f);
+		a.gameModeOptionsMenu = Rows(score.transform, new[] { "ScoreCrystalHunt", "ScoreKOTH", "ScoreDeathmatch", "ScoreTDM", "ScoreSoccer" }, new[] { "CRYSTAL HUNT", "KING OF THE HILL", "DEATHMATCH", "TEAM DEATHMATCH", "SOCCER" }, -3.59f, -3.89f, .6f, .3f);
+		a.gameModeOptionsMenuValues = Rows(score.transform, new[] { "ScoreCrystalHuntValue", "ScoreKOTHValue", "ScoreDeathmatchValue", "ScoreTDMValue", "ScoreSoccerValue" }, new[] { "20", "3", "10", "5", "15" }, 1.5f, 1.5f, .6f, .3f);
+		a.gameModeOptionsSelectorPos = Marks(score.transform, "ScoreSelectorPos", 5, -4.2f, .6f, .3f);
+		a.gameModeOptionsSelector = Selector("ScoreSelector", a.gameModeOptionsSelectorPos[0]);
 
 		// Character select: four portraits (each with a glow holding its sparkles, and its gamer tag),
 		// the two-player notice with its shadow, and the Start prompt.
