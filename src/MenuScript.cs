@@ -180,7 +180,7 @@ public class MenuScript : MonoBehaviour
     float[] audioOptionsValues = { 0.9f, 0.6f, 0.75f };
     float[] gameOptionsValues = { 1.00f, 1.00f, 1.00f, 1.00f, 1.00f };
     /// <summary>
-    /// Only the first four entries are loaded from Global. The fifth keeps its initial value.
+    /// Score to win for crystal hunt, KOTH, deathmatch, TDM and soccer, loaded from Global.
     /// </summary>
     int[] gameModeOptionsValues = { 20, 3, 10, 5, 15 };
 
@@ -3078,8 +3078,7 @@ public class MenuScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies Global into the local arrays. gameModeOptionsValues[4] is not loaded here and keeps
-    /// its field value.
+    /// Copies Global into the local arrays.
     /// </summary>
     void LoadGameModVals()
     {
