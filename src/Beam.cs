@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The map's beam: Pusle plays its pulse animation and, if it has one, its particle burst.
+/// The map's beam: Pulse plays its pulse animation and, if it has one, its particle burst.
 /// </summary>
 public class Beam : MonoBehaviour {
 
-	public void Pusle () {
+	public void Pulse () {
 		Animation ani = GetComponent<Animation>();
 		if (ani != null) {
 			ani.Play("Pulse");

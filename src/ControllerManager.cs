@@ -25,7 +25,7 @@ public class ControllerManager : MonoBehaviour {
     void Update() {
         //This is to check if theres any issues
         if (ControllerOnCheck)
-            ControllerConection();
+            ControllerConnection();
 
 
     }
@@ -73,7 +73,7 @@ public class ControllerManager : MonoBehaviour {
     }
 
     
-    public void ControllerConection() {
+    public void ControllerConnection() {
     }
 
     IEnumerator KillVibration(int playerID, float duration) {

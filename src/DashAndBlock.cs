@@ -206,7 +206,7 @@ public class DashAndBlock : MonoBehaviour
 	public void AssignHover(HoverAbove theHover){
 		hover = theHover;
 	}
-	public bool IsTauntung()
+	public bool IsTaunting()
 	{
 		return taunting;
 	}
@@ -374,31 +374,31 @@ public class DashAndBlock : MonoBehaviour
 
 									if(dashB.team != team) // If I am playing against another team
 									{
-										GameObject demp = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
-										demp.GetComponent<HitRotate>().RotateDir(DashStart);
+										GameObject hitEffect = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
+										hitEffect.GetComponent<HitRotate>().RotateDir(DashStart);
 										dashB.Kill();
 										winstate.Score(assignedPLayer, team);
 									}
 								}
 								else if (winstate.gameType == WinState.GameType.FFA)
 								{
-									GameObject demp = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
-									demp.GetComponent<HitRotate>().RotateDir(DashStart);
+									GameObject hitEffect = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
+									hitEffect.GetComponent<HitRotate>().RotateDir(DashStart);
 									winstate.Score(assignedPLayer);
 									dashB.Kill();
 									winstate.PlayerDeath (assignedPLayer-1);
 								}
 								else if (winstate.gameType == WinState.GameType.KOTH)
 								{
-									GameObject demp = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
-									demp.GetComponent<HitRotate>().RotateDir(DashStart);
+									GameObject hitEffect = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
+									hitEffect.GetComponent<HitRotate>().RotateDir(DashStart);
 									dashB.Kill();
 									winstate.PlayerDeath (assignedPLayer-1);
 								}
 								else if (winstate.gameType == WinState.GameType.HeadHunter)
 								{
-									GameObject demp = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
-									demp.GetComponent<HitRotate>().RotateDir(DashStart);
+									GameObject hitEffect = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
+									hitEffect.GetComponent<HitRotate>().RotateDir(DashStart);
 									dashB.Kill();
 									winstate.PlayerDeath (assignedPLayer-1);
 								}
@@ -406,8 +406,8 @@ public class DashAndBlock : MonoBehaviour
 								{
 									if(dashB.team == team) // If I am the same team
 									{
-										GameObject demp = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
-										demp.GetComponent<HitRotate>().RotateDir(DashStart);
+										GameObject hitEffect = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
+										hitEffect.GetComponent<HitRotate>().RotateDir(DashStart);
 										dashB.JuggerHit();
 
 										if(dashB.GetJuggerHits() <=0)
@@ -423,8 +423,8 @@ public class DashAndBlock : MonoBehaviour
 								}
 								else
 								{
-									GameObject demp = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
-									demp.GetComponent<HitRotate>().RotateDir(DashStart);
+									GameObject hitEffect = Instantiate(DashValues.DashHitEffect, new Vector3(enemy.transform.position.x, enemy.transform.position.y, 4.2f), Quaternion.identity) as GameObject;
+									hitEffect.GetComponent<HitRotate>().RotateDir(DashStart);
 									winstate.Score(assignedPLayer);
 									dashB.Kill();
 									winstate.PlayerDeath (assignedPLayer-1);

@@ -30,8 +30,8 @@ public class Dirty : MonoBehaviour {
     void Update() {
         if (!drejer && intruders >= 4) {
             int ready = 0;
-            foreach (GameObject drkghr in players) {
-                if (drkghr.GetComponent<DashAndBlock>().IsTauntung()) {
+            foreach (GameObject player in players) {
+                if (player.GetComponent<DashAndBlock>().IsTaunting()) {
                     ready++;
                 }
             }

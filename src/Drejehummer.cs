@@ -29,8 +29,8 @@ public class Drejehummer : MonoBehaviour {
         if (!drejer && intruders >= 4) {
             int ready = 0;
             // A non-blocker resets ready, so with four players every one must block.
-            foreach (GameObject drkghr in players) {
-                if (drkghr.GetComponent<DashAndBlock>().isBlocking()) {
+            foreach (GameObject player in players) {
+                if (player.GetComponent<DashAndBlock>().isBlocking()) {
                     ready++;
                 } else {
                     ready = 0;

@@ -77,7 +77,7 @@ public class FinalScorePickup : MonoBehaviour {
 
 	void Start () {
 		musFad = GameObject.Find ("Music").GetComponent<MusicFade>();
-		int zero = 0;
+		int podiumSlot = 0;
 
 		for (int d = 0; d < 4; d+=1) {
 			player_data[0, d] = Global.playerScores[0,d];
@@ -146,11 +146,11 @@ public class FinalScorePickup : MonoBehaviour {
 		Array.Reverse (playerScores);
 		// Only playing players get podium slots, filled in descending points order, so slots stay
 		// contiguous.
-		zero = 0;
+		podiumSlot = 0;
 		for(int i=0;i<4;i+=1){
 			if(playerScores[i].isPlaying){
-				playerScores[i].playerRef.transform.position = animated.playerPositions[zero].position;
-				zero+=1;
+				playerScores[i].playerRef.transform.position = animated.playerPositions[podiumSlot].position;
+				podiumSlot+=1;
 			}
 		}
 		// Crown goes to the top scorer; ties keep whatever order the unstable sort left.

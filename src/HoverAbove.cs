@@ -74,7 +74,7 @@ public class HoverAbove : MonoBehaviour {
 			(transform.FindChild ("CrystalCounter").FindChild ("CrystalCount").FindChild ("Shadow").GetComponent<Renderer> ()).enabled = false;
 		}
 	}
-	public void ChanceColor(Color color){
+	public void ChangeColor(Color color){
 		GetComponent<TextMesh> ().color = color;
 	}
 	

@@ -56,7 +56,7 @@ public class SpriteAnimationManager : MonoBehaviour {
 		{
             foreach(SpriteData data in SpriteAnimations)
 			{
-				data.RecreateSpirte();
+				data.RecreateSprite();
 				data.Stop();
             }
 			// Recreation ignores delay and starts the chosen animation at once.

@@ -52,7 +52,7 @@ public class SpriteData {
 		isPlaying = true;
 	}
 
-	public void RecreateSpirte()
+	public void RecreateSprite()
 	{
 		// Hides and removes the old sprite before a new one is added with current sizes, offset
 		// and rates.

@@ -212,7 +212,7 @@ public class WinState : MonoBehaviour
 
                 if (Global.playerTeams[i] == 0)
                 {
-                    playersInScene[i].GetComponent<DashAndBlock>().hover.ChanceColor(Color.red);
+                    playersInScene[i].GetComponent<DashAndBlock>().hover.ChangeColor(Color.red);
                     // FIRST PLAYER ON THE TEAM
                     if (!teamOneGraphicSet)
                     {
@@ -234,7 +234,7 @@ public class WinState : MonoBehaviour
 
                 else
                 {
-                    playersInScene[i].GetComponent<DashAndBlock>().hover.ChanceColor(new Color(0, 0.5f, 1, 1));
+                    playersInScene[i].GetComponent<DashAndBlock>().hover.ChangeColor(new Color(0, 0.5f, 1, 1));
                     if (!teamTwoGraphicSet)
                     {
                         teamTwoGraphicSet = true;
@@ -278,7 +278,7 @@ public class WinState : MonoBehaviour
 
             // Textures in the Score Player Graphics few to grab the playersInScene Avtar amt.
             for (int i = 0; i < 4; i++)
-                StartCoroutine(WaitFoPCAvatars());
+                StartCoroutine(WaitForPCAvatars());
         }
 
         //This is the score system
@@ -456,7 +456,7 @@ public class WinState : MonoBehaviour
     }
 
 
-    IEnumerator WaitFoPCAvatars()
+    IEnumerator WaitForPCAvatars()
     {
         yield return new WaitForSeconds(0.1f);
 
@@ -634,13 +634,13 @@ public class WinState : MonoBehaviour
         // If someone is winning
         if (!Winning)
         {
-            int winningTeam;
+            int wipedTeam;
 
-            // StateCheck is asked whether a team in aliveTeams has hit 0; winningTeam is the
+            // StateCheck is asked whether a team in aliveTeams has hit 0; wipedTeam is the
             // emptied team, so the other team gets the round.
-            if (gameType == GameType.TDM && PriveTro.Search.StateCheck(aliveTeams, 0, out winningTeam))
+            if (gameType == GameType.TDM && PriveTro.Search.StateCheck(aliveTeams, 0, out wipedTeam))
             {
-                if (winningTeam == 0)
+                if (wipedTeam == 0)
                 {
                     teamWins[1] += 1;
                     teamScoreTxt[1].GetComponent<ParticleSystem>().Play();
@@ -1245,23 +1245,23 @@ public class WinState : MonoBehaviour
         }
 
         // Starting at 0 means that if every distance is 0 the first spawn point is used.
-        float smallestDistance = 0;
-        int smallestDistanceIndex = 0;
+        float farthestDistance = 0;
+        int farthestSpawnIndex = 0;
 
         //Searching for the spawnpoint with the longest distance to all other people in the level.
         for (int i = 0; i < spawnPoints.Length; i++)
         {
             // Strict less-than keeps the first of equal distances; e.g. distances {3, 7, 7} pick
             // index 1.
-            if (smallestDistance < largestDistances[i])
+            if (farthestDistance < largestDistances[i])
             {
-                smallestDistanceIndex = i;
-                smallestDistance = largestDistances[i];
+                farthestSpawnIndex = i;
+                farthestDistance = largestDistances[i];
             }
         }
 
         //Getting the player to that place
-        playersInScene[playerIndex].transform.position = spawnPoints[smallestDistanceIndex].transform.position;
+        playersInScene[playerIndex].transform.position = spawnPoints[farthestSpawnIndex].transform.position;
         Instantiate(SpawnEffect, playersInScene[playerIndex].transform.position, Quaternion.identity);
         playersInScene[playerIndex].GetComponent<DashAndBlock>().ReSpawn();
     }
@@ -1613,7 +1613,7 @@ public class WinState : MonoBehaviour
                     // match thanks to dMHalfway; only in scene 2.
                     if (playerWins[playerThatScored - 1] >= ScoreToWin * 0.5f && !dMHalfway)
                     {
-                        GameObject.Find("GameMap").transform.FindChild("Beam").GetComponent<Beam>().Pusle();
+                        GameObject.Find("GameMap").transform.FindChild("Beam").GetComponent<Beam>().Pulse();
                         dMHalfway = true;
                     }
                 }

@@ -149,14 +149,14 @@ public class MatchTests
 
 		// A taunt on the ground holds the player for two seconds.
 		Match.Tap(1, "Action4", after: 0.1f);
-		Assert.True(p1.IsTauntung());
+		Assert.True(p1.IsTaunting());
 		Assert.NotNull(Host.FindAny("XianYuTaunt(Clone)"));
 		x = Match.At(1).x;
 		Host.Pad(1, "LeftStickX", 1);
 		Host.Wait(1);
 		Assert.Equal(x, Match.At(1).x, 1);
 		Host.Wait(1.2f);
-		Assert.False(p1.IsTauntung());
+		Assert.False(p1.IsTaunting());
 		Assert.True(Match.At(1).x > x + 1);
 		Host.Pad(1, "LeftStickX", 0);
 

@@ -62,7 +62,7 @@ if (File.Exists(filePath))
 /// </summary>
 public static string LoadString(string filePath, int lineIndex)
 {
-string playerInputString = string.Empty;
+string line = string.Empty;
 string[] lines = File.ReadAllLines(filePath);
 using (StreamReader r = new StreamReader(filePath))
 	{
@@ -70,11 +70,11 @@ using (StreamReader r = new StreamReader(filePath))
 		{
 			if (i == lineIndex)
 				{
-					playerInputString = lines[i-1];
+					line = lines[i-1];
 				}
 		}
 	}
-return (playerInputString);
+return (line);
 }
 
 
@@ -93,7 +93,7 @@ return playerInputStringArray;
 /// </summary>
 public static float LoadFloat(string filePath, int lineIndex)
 {
-string playerInputString = string.Empty;
+string line = string.Empty;
 string[] lines = File.ReadAllLines(filePath);
 using (StreamReader r = new StreamReader(filePath))
 	{
@@ -101,11 +101,11 @@ using (StreamReader r = new StreamReader(filePath))
 		{
 			if (i == lineIndex)
 				{
-					playerInputString = lines[i-1];
+					line = lines[i-1];
 				}
 		}
 	}
-float OutFloat = float.Parse(playerInputString);
+float OutFloat = float.Parse(line);
 return OutFloat;
 }
 }

@@ -15,10 +15,10 @@ public static GameObject ClosestGameObject(Transform ClosestTo, string searchTag
 List <Transform> searchList = new List<Transform>();
 searchList.Clear();
 GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(searchTag);
-foreach(GameObject skip in taggedObjects)
+foreach(GameObject candidate in taggedObjects)
 	{
-			if (skip!=null){
-			searchList.Add((skip.transform));}
+			if (candidate!=null){
+			searchList.Add(candidate.transform);}
 	}
 // Each comparison recomputes both distances, so the sort repeats work for every pair; with 100
 // objects that is several hundred distance calls per search.
@@ -45,10 +45,10 @@ public static GameObject ClosestGameObject(Transform ClosestTo, string searchTag
 List <Transform> searchList = new List<Transform>();
 searchList.Clear();
 GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(searchTag);
-foreach(GameObject skip in taggedObjects)
+foreach(GameObject candidate in taggedObjects)
 	{
-			if (skip!=null){
-			searchList.Add((skip.transform));}
+			if (candidate!=null){
+			searchList.Add(candidate.transform);}
 	}
 searchList.Sort( 
 		        delegate (Transform t1, Transform t2)
@@ -73,10 +73,10 @@ public static GameObject ClosestGameObject(Transform ClosestTo, GameObject[] sea
 List <Transform> searchListSorted = new List<Transform>();
 searchListSorted.Clear();
 
-foreach(GameObject skip in searchList)
+foreach(GameObject candidate in searchList)
 	{
-			if (skip!=null){
-			searchListSorted.Add((skip.transform));}
+			if (candidate!=null){
+			searchListSorted.Add(candidate.transform);}
 	}
 searchListSorted.Sort( 
 		        delegate (Transform t1, Transform t2)
@@ -106,10 +106,10 @@ List <Transform> searchListSorted = new List<Transform>();
 searchListSorted.Clear();
 
 // Iterates over a copy, so the caller's list is never changed here.
-foreach(GameObject skip in searchList.ToArray())
+foreach(GameObject candidate in searchList.ToArray())
 	{
-			if (skip!=null && skip.gameObject.GetInstanceID()!=exclude.GetInstanceID()){
-			searchListSorted.Add((skip.transform));}
+			if (candidate!=null && candidate.gameObject.GetInstanceID()!=exclude.GetInstanceID()){
+			searchListSorted.Add(candidate.transform);}
 	}
 searchListSorted.Sort( 
 		        delegate (Transform t1, Transform t2)
@@ -136,10 +136,10 @@ public static GameObject ClosestGameObject(Vector3 ClosestTo, List<GameObject> s
 List <Transform> searchListSorted = new List<Transform>();
 searchListSorted.Clear();
 
-foreach(GameObject skip in searchList.ToArray())
+foreach(GameObject candidate in searchList.ToArray())
 	{
-			if (skip!=null){
-			searchListSorted.Add((skip.transform));}
+			if (candidate!=null){
+			searchListSorted.Add(candidate.transform);}
 	}
 searchListSorted.Sort( 
 		        delegate (Transform t1, Transform t2)
@@ -165,10 +165,10 @@ if (taggedObjects.Length > 0){
 List <Transform> searchListSorted = new List<Transform>();
 searchListSorted.Clear();
 
-foreach(GameObject skip in taggedObjects)
+foreach(GameObject candidate in taggedObjects)
 	{
-			if (skip!=null){
-			searchListSorted.Add((skip.transform));}
+			if (candidate!=null){
+			searchListSorted.Add(candidate.transform);}
 	}
 searchListSorted.Sort( 
 		        delegate (Transform t1, Transform t2)
@@ -196,10 +196,10 @@ if (taggedObjects.Length > 0){
 List <Vector3> searchListSorted = new List<Vector3>();
 searchListSorted.Clear();
 
-foreach(GameObject skip in taggedObjects)
+foreach(GameObject candidate in taggedObjects)
 	{
-			if (skip!=null){
-			searchListSorted.Add((skip.transform.position));}
+			if (candidate!=null){
+			searchListSorted.Add(candidate.transform.position);}
 	}
 searchListSorted.Sort( 
 		        delegate (Vector3 t1, Vector3 t2)
@@ -230,10 +230,10 @@ public static GameObject ClosestGameObject(Transform ClosestTo, string searchTag
 List <Transform> searchList = new List<Transform>();
 searchList.Clear();
 GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(searchTag);
-foreach(GameObject skip in taggedObjects)
+foreach(GameObject candidate in taggedObjects)
 	{
-			if (skip!=null && skip.gameObject.GetInstanceID() != exclude.GetInstanceID()){
-			searchList.Add((skip.transform));}
+			if (candidate!=null && candidate.gameObject.GetInstanceID() != exclude.GetInstanceID()){
+			searchList.Add(candidate.transform);}
 	}
 searchList.Sort( 
 		        delegate (Transform t1, Transform t2)
@@ -285,10 +285,10 @@ if (taggedObjects.Length > 0){
 List <Transform> searchListSorted = new List<Transform>();
 searchListSorted.Clear();
 
-foreach(GameObject skip in taggedObjects)
+foreach(GameObject candidate in taggedObjects)
 	{
-			if (skip!=null){
-			searchListSorted.Add((skip.transform));}
+			if (candidate!=null){
+			searchListSorted.Add(candidate.transform);}
 	}
 searchListSorted.Sort( 
 		        delegate (Transform t1, Transform t2)
