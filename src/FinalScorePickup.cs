@@ -98,9 +98,9 @@ public class FinalScorePickup : MonoBehaviour {
 			// Kill/death ratio; with zero deaths the ratio is just the kill count, so 3 kills and
 			// 0 deaths gives 3, same as 6 kills and 2 deaths.
 			if (Global.playerScores [i, 1] != 0) {
-				playerScores [i].ratio = (float)Global.playerScores [i, 0] / (float)Global.playerScores [i, 1];
+				playerScores [i].ratio = (float)Global.playerScores [i, 0] / Global.playerScores [i, 1];
 			} else {
-				playerScores [i].ratio = (float)Global.playerScores [i, 0];
+				playerScores [i].ratio = Global.playerScores [i, 0];
 			}
 			playerScores [i].playerRef = animated.players [i];
 			playerScores [i].kills = player_data [i, 0];

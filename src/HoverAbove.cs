@@ -22,8 +22,8 @@ public class HoverAbove : MonoBehaviour {
 
 	void Start (){
 		mTrans = transform;
-		dashNBlockScript = (Target.gameObject.GetComponent("DashAndBlock") as DashAndBlock);
-		headhuntergraphic = (mTrans.FindChild("CrystalCounter").gameObject.GetComponent("Renderer") as Renderer);
+		dashNBlockScript = Target.gameObject.GetComponent<DashAndBlock>();
+		headhuntergraphic = mTrans.FindChild("CrystalCounter").gameObject.GetComponent<Renderer>();
 		headHunterDisplay = (headhuntergraphic.transform.FindChild ("CrystalCount").gameObject.GetComponent<TextMesh> ());
 		winStateComp = GameObject.Find("WinState").GetComponent<WinState>();
 		// Registers with the player so it can push text to this counter.

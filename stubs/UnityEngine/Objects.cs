@@ -106,17 +106,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Finds a component by its class name (or a base class name).</summary>
-		public Component GetComponent(string typeName)
-		{
-			CheckAlive();
-			foreach (Component c in components)
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.Name == typeName && !c.destroyed)
-						return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>() where T : class
 		{
 			List<T> list = new List<T>();
