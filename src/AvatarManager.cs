@@ -54,51 +54,40 @@ public class AvatarManager : MonoBehaviour {
 
 					usedAvatar = 0;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[0].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[0].Dash;
 						LSM.SetAwake();
 
 				}
 					else if(i == 1){
 
-						mat = avatars[0].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[0].Fall;
 						LSM.SetAwake();
 
 				}
 					else if(i == 2) {
 
-						mat = avatars[0].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[0].Idle;
 						LSM.SetAwake();
 
 				}
 					else if(i == 3){
 
-						mat = avatars[0].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[0].Jump;
 						LSM.SetAwake();
 
 				}
 					else if(i == 4){
 
-						mat = avatars[0].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[0].Run;
 						LSM.SetAwake();
 
 				}
@@ -118,51 +107,40 @@ public class AvatarManager : MonoBehaviour {
 
 					usedAvatar = 1;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[1].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[1].Dash;
 						LSM.SetAwake();
 
 				}
 					else if(i == 1){
 
-						mat = avatars[1].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[1].Fall;
 						LSM.SetAwake();
 
 				}
 					else if(i == 2) {
 
-						mat = avatars[1].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[1].Idle;
 						LSM.SetAwake();
 
 				}
 					else if(i == 3){
 
-						mat = avatars[1].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[1].Jump;
 						LSM.SetAwake();
 
 				}
 					else if(i == 4){
 
-						mat = avatars[1].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[1].Run;
 						LSM.SetAwake();
 
 				}
@@ -179,51 +157,40 @@ public class AvatarManager : MonoBehaviour {
 
 					usedAvatar = 2;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[2].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[2].Dash;
 						LSM.SetAwake();
 
 				}
 					else if(i == 1){
 
-						mat = avatars[2].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[2].Fall;
 						LSM.SetAwake();
 
 				}
 					else if(i == 2) {
 
-						mat = avatars[2].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[2].Idle;
 						LSM.SetAwake();
 
 				}
 					else if(i == 3){
 
-						mat = avatars[2].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[2].Jump;
 						LSM.SetAwake();
 
 				}
 					else if(i == 4){
 
-						mat = avatars[2].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[2].Run;
 						LSM.SetAwake();
 
 				}
@@ -240,51 +207,40 @@ public class AvatarManager : MonoBehaviour {
 
 					usedAvatar = 3;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[3].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[3].Dash;
 						LSM.SetAwake();
 
 				}
 					else if(i == 1){
 
-						mat = avatars[3].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[3].Fall;
 						LSM.SetAwake();
 
 				}
 					else if(i == 2) {
 
-						mat = avatars[3].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[3].Idle;
 						LSM.SetAwake();
 
 				}
 					else if(i == 3){
 
-						mat = avatars[3].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[3].Jump;
 						LSM.SetAwake();
 
 				}
 					else if(i == 4){
 
-						mat = avatars[3].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[3].Run;
 						LSM.SetAwake();
 
 				}
@@ -301,51 +257,40 @@ public class AvatarManager : MonoBehaviour {
 
 					usedAvatar = 4;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[4].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[4].Dash;
 						LSM.SetAwake();
 
 				}
 					else if(i == 1){
 
-						mat = avatars[4].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[4].Fall;
 						LSM.SetAwake();
 
 				}
 					else if(i == 2) {
 
-						mat = avatars[4].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[4].Idle;
 						LSM.SetAwake();
 
 				}
 					else if(i == 3){
 
-						mat = avatars[4].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[4].Jump;
 						LSM.SetAwake();
 
 				}
 					else if(i == 4){
 
-						mat = avatars[4].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[4].Run;
 						LSM.SetAwake();
 
 				}
@@ -363,52 +308,41 @@ public class AvatarManager : MonoBehaviour {
 					// Bat takes slot 5 although its enum value is 2.
 					usedAvatar = 5;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[5].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[5].Dash;
 						LSM.SetAwake();
 
 
 					}
 					else if(i == 1){
 
-						mat = avatars[5].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[5].Fall;
 						LSM.SetAwake();
 
 					}
 					else if(i == 2) {
 
-						mat = avatars[5].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[5].Idle;
 						LSM.SetAwake();
 
 					}
 					else if(i == 3){
 
-						mat = avatars[5].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[5].Jump;
 						LSM.SetAwake();
 
 					}
 					else if(i == 4){
 
-						mat = avatars[5].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[5].Run;
 						LSM.SetAwake();
 
 					}
@@ -426,52 +360,41 @@ public class AvatarManager : MonoBehaviour {
 
 					usedAvatar = 6;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[6].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[6].Dash;
 						LSM.SetAwake();
 
 
 					}
 					else if(i == 1){
 
-						mat = avatars[6].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[6].Fall;
 						LSM.SetAwake();
 
 					}
 					else if(i == 2) {
 
-						mat = avatars[6].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[6].Idle;
 						LSM.SetAwake();
 
 					}
 					else if(i == 3){
 
-						mat = avatars[6].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[6].Jump;
 						LSM.SetAwake();
 
 					}
 					else if(i == 4){
 
-						mat = avatars[6].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[6].Run;
 						LSM.SetAwake();
 
 					}
@@ -489,52 +412,41 @@ public class AvatarManager : MonoBehaviour {
 
 					usedAvatar = 7;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
 
-						mat = avatars[7].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[7].Dash;
 						LSM.SetAwake();
 
 
 					}
 					else if(i == 1){
 
-						mat = avatars[7].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[7].Fall;
 						LSM.SetAwake();
 
 					}
 					else if(i == 2) {
 
-						mat = avatars[7].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[7].Idle;
 						LSM.SetAwake();
 
 					}
 					else if(i == 3){
 
-						mat = avatars[7].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[7].Jump;
 						LSM.SetAwake();
 
 					}
 					else if(i == 4){
 
-						mat = avatars[7].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[7].Run;
 						LSM.SetAwake();
 
 					}
@@ -553,46 +465,35 @@ public class AvatarManager : MonoBehaviour {
 					// Squid takes the last slot, 8, although its enum value is 1.
 					usedAvatar = 8;
 
-					Material mat;
 					LinkedSpriteManager LSM;
 
 					if(i == 0){
-						mat = avatars[8].Dash;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[8].Dash;
 						LSM.SetAwake();
 
 					}
 					else if(i == 1){
-						mat = avatars[8].Fall;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[8].Fall;
 						LSM.SetAwake();
 
 					}
 					else if(i == 2) {
-						mat = avatars[8].Idle;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[8].Idle;
 						LSM.SetAwake();
 
 					}
 					else if(i == 3){
-						mat = avatars[8].Jump;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[8].Jump;
 						LSM.SetAwake();
 
 					}
 					else if(i == 4){
-						mat = avatars[8].Run;
-
 						LSM = spriteManagers[i].GetComponent<LinkedSpriteManager>();
-						LSM.material = mat;
+						LSM.material = avatars[8].Run;
 						LSM.SetAwake();
 
 					}
