@@ -393,7 +393,6 @@ public class MenuScript : MonoBehaviour
     {
         if (androidMenuController.Controllers.Contains(obj))
         {
-            int deviceIndex = obj.playerIndex;
             Debug.Log("Controller disconnected!");
 
             // obj.playerIndex is the slot written in CharacterSelectionRosterTick, so the right
@@ -845,8 +844,6 @@ public class MenuScript : MonoBehaviour
             }
         }
 
-        InputDevice i = who;
-
         if (action1 && !IsPlayingAnything())
         {
             if (selectorPos == 0)
@@ -857,7 +854,7 @@ public class MenuScript : MonoBehaviour
             {
                 // The pressing device is stored and tagged with its slot. The options ticks then
                 // only take navigation from the device whose menuID matches.
-                playerThatPressedOptions2 = i;
+                playerThatPressedOptions2 = who;
                 playerThatPressedOptions2.menuID = playerIndex;
                 Transition(menuIndex, 40);//Options Screen
             }
@@ -970,8 +967,6 @@ public class MenuScript : MonoBehaviour
             }
         }
 
-        int i = who;
-
         if (action1 && !IsPlayingAnything())
         {
             if (selectorPos == 0)
@@ -981,7 +976,7 @@ public class MenuScript : MonoBehaviour
             else if (selectorPos == 1)
             {
                 // Only the slot number is stored, and the parameterless options ticks use it.
-                playerThatPressedOptions = i;
+                playerThatPressedOptions = who;
                 Transition(menuIndex, 40);//Options Screen
             }
             else if (selectorPos == 2)
@@ -1216,12 +1211,11 @@ public class MenuScript : MonoBehaviour
                 displayingStartMatch = true;
             }
 
-            var playerWhoPressedStart = player;
             if (pressStart && !IsPlayingAnything())
             {
                 // The device that pressed Start becomes the map chooser, identified by its menuID.
-                playerThatPressedOptions2 = playerWhoPressedStart;
-                playerWhoPressedStart.menuID = playerIndex;
+                playerThatPressedOptions2 = player;
+                player.menuID = playerIndex;
                 Transition(menuIndex, 3);
             }
         }
@@ -1894,8 +1888,7 @@ public class MenuScript : MonoBehaviour
                     {
                         audioOptionsValues[optionsSelectorPos] = Mathf.Min(audioOptionsValues[optionsSelectorPos] + 0.05f, 1f);
                     }
-                    int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
-                    animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
+                    animated.OptionsAudio[optionsSelectorPos].text = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f) + "%";
                     moveID[playerThatPressedOptions] = -1;
                     moved[playerThatPressedOptions] = true;
                     // Value edits unlock after 0.1 s, so holding the stick keeps stepping about
@@ -1928,8 +1921,7 @@ public class MenuScript : MonoBehaviour
                     {
                         audioOptionsValues[optionsSelectorPos] = Mathf.Max(audioOptionsValues[optionsSelectorPos] - 0.05f, 0f);
                     }
-                    int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
-                    animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
+                    animated.OptionsAudio[optionsSelectorPos].text = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f) + "%";
                     moveID[playerThatPressedOptions] = -1;
                     moved[playerThatPressedOptions] = true;
                     StartCoroutine(waitInOptions());
@@ -2129,8 +2121,7 @@ public class MenuScript : MonoBehaviour
                         {
                             audioOptionsValues[optionsSelectorPos] = Mathf.Min(audioOptionsValues[optionsSelectorPos] + 0.05f, 1f);
                         }
-                        int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
-                        animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
+                        animated.OptionsAudio[optionsSelectorPos].text = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f) + "%";
                         moveID[playerThatPressedOptions2.menuID] = -1;
                         moved[playerThatPressedOptions2.menuID] = true;
                         StartCoroutine(waitInOptions());
@@ -2160,8 +2151,7 @@ public class MenuScript : MonoBehaviour
                         {
                             audioOptionsValues[optionsSelectorPos] = Mathf.Max(audioOptionsValues[optionsSelectorPos] - 0.05f, 0f);
                         }
-                        int temp = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f);
-                        animated.OptionsAudio[optionsSelectorPos].text = temp.ToString() + "%";
+                        animated.OptionsAudio[optionsSelectorPos].text = Mathf.RoundToInt(audioOptionsValues[optionsSelectorPos] * 100f) + "%";
                         moveID[playerThatPressedOptions2.menuID] = -1;
                         moved[playerThatPressedOptions2.menuID] = true;
                         StartCoroutine(waitInOptions());
@@ -2355,8 +2345,7 @@ public class MenuScript : MonoBehaviour
                                 gameOptionsValues[optionsSelectorPos] += 0.05f;
                             }
                         }
-                        int temp = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f);
-                        animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString() + "%";
+                        animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f) + "%";
                         moved[playerThatPressedOptions] = true;
                         // Every change is pushed to Global immediately, but it is saved to
                         // PlayerPrefs only when options are left with B.
@@ -2404,8 +2393,7 @@ public class MenuScript : MonoBehaviour
                                 gameOptionsValues[optionsSelectorPos] -= 0.05f;
                             }
                         }
-                        int temp = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f);
-                        animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString() + "%";
+                        animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f) + "%";
                         moved[playerThatPressedOptions] = true;
                         SetGameMods();
                         StartCoroutine(waitInOptions());
@@ -2590,8 +2578,7 @@ public class MenuScript : MonoBehaviour
                                     gameOptionsValues[optionsSelectorPos] += 0.05f;
                                 }
                             }
-                            int temp = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f);
-                            animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString() + "%";
+                            animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f) + "%";
                             moved[playerThatPressedOptions2.menuID] = true;
                             SetGameMods();
                             StartCoroutine(waitInOptions());
@@ -2636,8 +2623,7 @@ public class MenuScript : MonoBehaviour
                                     gameOptionsValues[optionsSelectorPos] -= 0.05f;
                                 }
                             }
-                            int temp = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f);
-                            animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString() + "%";
+                            animated.gameOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = Mathf.RoundToInt(gameOptionsValues[optionsSelectorPos] * 100f) + "%";
                             moved[playerThatPressedOptions2.menuID] = true;
                             SetGameMods();
                             StartCoroutine(waitInOptions());
@@ -2806,8 +2792,7 @@ public class MenuScript : MonoBehaviour
                     gameModeOptionsValues[optionsSelectorPos]++;
                 }
 
-                int temp = gameModeOptionsValues[optionsSelectorPos];
-                animated.gameModeOptionsMenuValues[optionsSelectorPos].text = temp.ToString();
+                animated.gameModeOptionsMenuValues[optionsSelectorPos].text = gameModeOptionsValues[optionsSelectorPos].ToString();
                 moved[playerThatPressedOptions] = true;
                 // The new value reaches Global.gameMods through SetGameMods.
                 SetGameMods();
@@ -2826,8 +2811,7 @@ public class MenuScript : MonoBehaviour
                     gameModeOptionsValues[optionsSelectorPos]--;
                 }
 
-                int temp = gameModeOptionsValues[optionsSelectorPos];
-                animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString();
+                animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = gameModeOptionsValues[optionsSelectorPos].ToString();
                 moved[playerThatPressedOptions] = true;
                 SetGameMods();
                 StartCoroutine(waitInOptions());
@@ -2975,8 +2959,7 @@ public class MenuScript : MonoBehaviour
                         gameModeOptionsValues[optionsSelectorPos]++;
                     }
 
-                    int temp = gameModeOptionsValues[optionsSelectorPos];
-                    animated.gameModeOptionsMenuValues[optionsSelectorPos].text = temp.ToString();
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].text = gameModeOptionsValues[optionsSelectorPos].ToString();
                     moved[playerThatPressedOptions2.menuID] = true;
                     SetGameMods();
                     StartCoroutine(waitInOptions());
@@ -2994,8 +2977,7 @@ public class MenuScript : MonoBehaviour
                         gameModeOptionsValues[optionsSelectorPos]--;
                     }
 
-                    int temp = gameModeOptionsValues[optionsSelectorPos];
-                    animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = temp.ToString();
+                    animated.gameModeOptionsMenuValues[optionsSelectorPos].GetComponent<TextMesh>().text = gameModeOptionsValues[optionsSelectorPos].ToString();
                     moved[playerThatPressedOptions2.menuID] = true;
                     SetGameMods();
                     StartCoroutine(waitInOptions());
