@@ -827,8 +827,7 @@ public class WinState : MonoBehaviour
             {
                 if (playersInScene[i].activeInHierarchy)
                 {
-                    Vector3 donutSpot = new Vector3();
-                    donutSpot = Camera.main.WorldToScreenPoint(playersInScene[i].transform.position);
+                    Vector3 donutSpot = Camera.main.WorldToScreenPoint(playersInScene[i].transform.position);
 
                     // Get the position and draw the timer for every player.
                     GUI.DrawTexture(new Rect((donutSpot.x - 15f), Screen.height - (donutSpot.y + 50), 30, 30), TimerNumbers[t]);
@@ -1406,7 +1405,6 @@ public class WinState : MonoBehaviour
         // gameTimer is set here and again at FIGHT, so the Tutorial kill timer counts from when
         // players can move.
         gameTimer = Time.timeSinceLevelLoad + gameTimerTime;
-        ControllerManager man = GameObject.Find("ControllerManager").GetComponent<ControllerManager>();
         Spawn(efect);
        
         StartCoroutine(CountDownTwo(CountDownEffect[1]));
@@ -1415,7 +1413,6 @@ public class WinState : MonoBehaviour
     IEnumerator CountDownTwo(GameObject efect)
     {
         yield return new WaitForSeconds(1);
-        ControllerManager man = GameObject.Find("ControllerManager").GetComponent<ControllerManager>();
         Spawn(efect);
 
         StartCoroutine(CountDownThree(CountDownEffect[2]));
@@ -1424,7 +1421,6 @@ public class WinState : MonoBehaviour
     IEnumerator CountDownThree(GameObject efect)
     {
         yield return new WaitForSeconds(1);
-        ControllerManager man = GameObject.Find("ControllerManager").GetComponent<ControllerManager>();
         Spawn(efect);
 
         StartCoroutine(CountDownFIGHT(CountDownEffect[3]));
@@ -1434,7 +1430,6 @@ public class WinState : MonoBehaviour
     {
         yield return new WaitForSeconds(1.1f);
         gameTimer = Time.timeSinceLevelLoad + gameTimerTime;
-        ControllerManager man = GameObject.Find("ControllerManager").GetComponent<ControllerManager>();
         Spawn(efect);
 
         EnableAllPlayers();
@@ -1485,7 +1480,6 @@ public class WinState : MonoBehaviour
 
     public void ResetVibration()
     {
-        ControllerManager vib = GameObject.Find("ControllerManager").GetComponent<ControllerManager>();
     }
 
     // sets the player character
@@ -1546,9 +1540,6 @@ public class WinState : MonoBehaviour
 
             // Particle Flash
             playerScore[playerThatScored - 1].GetComponent<ParticleSystem>().Play();
-
-            // playerThatScoredIndex is still the 1-based number, not an index.
-            int playerThatScoredIndex = playerThatScored;
 
             // For all games other than KOTH, so they can count to any amount.
             if (gameType != GameType.KOTH)
@@ -1703,8 +1694,7 @@ public class WinState : MonoBehaviour
             // Any mode other than TDM or Soccer throws here so callers cannot use the team
             // overload by mistake.
             Debug.Log(StringHandling.ArrayToString(aliveTeams));
-            Exception e = new Exception("Wrong game mode! Please use this method ONLY in Team Deathmatch or Soccer!");
-            throw e;
+            throw new Exception("Wrong game mode! Please use this method ONLY in Team Deathmatch or Soccer!");
         }
     }
 
@@ -1826,8 +1816,7 @@ public class WinState : MonoBehaviour
 
         else
         {
-            Exception e = new Exception("Wrong Game mode!!!");
-            throw e;
+            throw new Exception("Wrong Game mode!!!");
         }
     }
 
