@@ -486,8 +486,7 @@ public class DashAndBlock : MonoBehaviour
 							// Counts down only while the hill is uncontested. Reaching 0 scores,
 							// clears all hills, resets the timer and leaves the hill.
 							KOTHTimeRemaining -=Time.deltaTime;
-							string tempSTR = KOTHTimeRemaining.ToString("0.0");
-							hover.ChangeText(tempSTR);
+							hover.ChangeText(KOTHTimeRemaining.ToString("0.0"));
 							if(KOTHTimeRemaining <=0)
 							{
 								winstate.Score(assignedPLayer);

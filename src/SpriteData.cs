@@ -91,8 +91,7 @@ public class SpriteData {
 		try
 		{
 			var sprite = manager.AddSprite(client, worldWidth, worldHeight, lowerleftUV, UVdimentions, offSet, billBoarded);
-			UVAnimation defaultAnim = animation;
-			sprite.AddAnimation(defaultAnim);
+			sprite.AddAnimation(animation);
 			return sprite;
 		}
 		catch(System.Exception e)
@@ -100,8 +99,7 @@ public class SpriteData {
 
 			Debug.Log(e.ToString());
 			// On failure an empty Sprite is returned so callers still get a non-null object.
-			Sprite notSprite = new Sprite();
-			return notSprite;
+			return new Sprite();
 		}
     }
 

@@ -80,8 +80,7 @@ return (line);
 
 public static string[] LoadStringArray(string filePath)
 {
-string[] playerInputStringArray = File.ReadAllLines(filePath);
-return playerInputStringArray;
+return File.ReadAllLines(filePath);
 }
 
 
@@ -105,8 +104,7 @@ using (StreamReader r = new StreamReader(filePath))
 				}
 		}
 	}
-float OutFloat = float.Parse(line);
-return OutFloat;
+return float.Parse(line);
 }
 }
 }

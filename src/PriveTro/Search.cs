@@ -30,8 +30,7 @@ searchList.Sort(
 
 
 if (searchList.Count > 0){
-GameObject closestObject = searchList[0].gameObject;
-return closestObject;}
+return searchList[0].gameObject;}
 else{return null;}
 }
 
@@ -86,8 +85,7 @@ searchListSorted.Sort(
 
 
 if (searchListSorted.Count > 0){
-GameObject closestObject = searchListSorted[0].gameObject;
-return closestObject;}
+return searchListSorted[0].gameObject;}
 else{return null;}
 
 }
@@ -119,8 +117,7 @@ searchListSorted.Sort(
 
 
 if (searchListSorted.Count > 0){
-GameObject closestObject = searchListSorted[0].gameObject;
-return closestObject;}
+return searchListSorted[0].gameObject;}
 else{return null;}
 
 }
@@ -149,8 +146,7 @@ searchListSorted.Sort(
 
 
 if (searchListSorted.Count > 0){
-GameObject closestObject = searchListSorted[0].gameObject;
-return closestObject;}
+return searchListSorted[0].gameObject;}
 else{return null;}
 
 }
@@ -178,8 +174,7 @@ searchListSorted.Sort(
 
 
 if (searchListSorted.Count > 0){
-GameObject closestObject = searchListSorted[0].gameObject;
-return closestObject;}
+return searchListSorted[0].gameObject;}
 else{return null;}
 
 }
@@ -209,8 +204,7 @@ searchListSorted.Sort(
 
 
 if (searchListSorted.Count > 0){
-Vector3[] closestObject = searchListSorted.ToArray();
-return closestObject;}
+return searchListSorted.ToArray();}
 else{return null;}
 
 }
@@ -243,8 +237,7 @@ searchList.Sort(
 
 
 if (searchList.Count > 0){
-GameObject closestObject = searchList[0].gameObject;
-return closestObject;
+return searchList[0].gameObject;
 }
 else{return null;}
 }
@@ -268,10 +261,7 @@ for(uint i = 0; i < searchTags.Length; i++)
 	}
 
 
-GameObject closestObject = ClosestGameObject(ClosestTo, searchListA, exclude);
-
-
-return closestObject;
+return ClosestGameObject(ClosestTo, searchListA, exclude);
 }
 
 
@@ -298,8 +288,7 @@ searchListSorted.Sort(
 
 
 if (searchListSorted.Count > 0){
-GameObject closestObject = searchListSorted[searchListSorted.Count-1].gameObject;
-return closestObject;}
+return searchListSorted[searchListSorted.Count-1].gameObject;}
 else{return null;}
 
 }
