@@ -1,5 +1,5 @@
-// G10 (the map features of scenes 2 and 3) and T1-T5 (tools): one test a job, then the rules
-// they rest on. Matches are reached through the menu (Match.Play); the tools scene is loaded
+// The map features of scenes 2 and 3 and the tools: one test each, then the rules they rest
+// on. Matches are reached through the menu (Match.Play); the tools scene is loaded
 // directly.
 using System;
 using System.IO;
@@ -56,10 +56,10 @@ public class FeatureTests
 
 	static int Count(string name) { return Engine.SceneObjects.Count(go => go.name == name); }
 
-	// ------------------------------------------------------------------ the jobs
+	// ------------------------------------------------------------------ features and tools
 
 	[Fact]
-	public void G10_ADashBreaksTheRockAndShakesTheCamera()
+	public void ADashBreaksTheRockAndShakesTheCamera()
 	{
 		Match.Fight(2, 2);
 		Destructable rock = Find<Destructable>("Rock");
@@ -81,7 +81,7 @@ public class FeatureTests
 	}
 
 	[Fact]
-	public void T1_GUIJumpShowsTheFrameRatePausesOnQAndLeavesOnW()
+	public void GUIJumpShowsTheFrameRatePausesOnQAndLeavesOnW()
 	{
 		WinState win = Play(2, 2);
 		Host.Wait(0.1f);
@@ -100,7 +100,7 @@ public class FeatureTests
 	}
 
 	[Fact]
-	public void T2_RightTriggerSetsTheSpeedOfClip01()
+	public void RightTriggerSetsTheSpeedOfClip01()
 	{
 		Harness.Fresh(9);
 		Host.Attach(1);
@@ -114,7 +114,7 @@ public class FeatureTests
 	}
 
 	[Fact]
-	public void T3_DebugMyRotationLogsTheRotationEveryFrame()
+	public void DebugMyRotationLogsTheRotationEveryFrame()
 	{
 		Harness.Fresh(9);
 		Transform turned = GameObject.Find("DebugMyRotation").transform;
@@ -126,7 +126,7 @@ public class FeatureTests
 	}
 
 	[Fact]
-	public void T4_PreciseAniPlaysItsSheetThroughTheManager()
+	public void PreciseAniPlaysItsSheetThroughTheManager()
 	{
 		Harness.Fresh(9);
 		SpriteManager manager = Find<SpriteManager>("SpriteSheet");
@@ -141,7 +141,7 @@ public class FeatureTests
 	[InlineData(1, AvatarManager.avatarType.Husky)]
 	[InlineData(2, AvatarManager.avatarType.Panda)]
 	[InlineData(3, AvatarManager.avatarType.Ram)]
-	public void T5_AssignPlayerAvatarsSkinsAConnectedPlayer(int avatar, AvatarManager.avatarType skin)
+	public void AssignPlayerAvatarsSkinsAConnectedPlayer(int avatar, AvatarManager.avatarType skin)
 	{
 		WinState win = Play(2, 2);
 		Find<ControllerManager>("ControllerManager").AssignPlayerAvatars(avatar, 1, true);
@@ -154,7 +154,7 @@ public class FeatureTests
 		Assert.Equal(name + " Trail", am.trail.material.name);
 	}
 
-	// ------------------------------------------------------------------ G10's rules
+	// ------------------------------------------------------------------ the map features' rules
 
 	[Theory]
 	[InlineData(30.5f, -7f, -29.95f, -7f)]
@@ -334,7 +334,7 @@ public class FeatureTests
 		Assert.Equal(1, Count("DirtySurprise(Clone)"));
 	}
 
-	// ------------------------------------------------------------------ T4's and T5's rules
+	// ------------------------------------------------------------------ the sprite and avatar rules
 
 	[Fact]
 	public void AssignPlayerAvatarsDisablesADisconnectedPlayer()

@@ -1,6 +1,6 @@
-// The match scenes: jobs G1-G9 and G11 of PLAN.md, each reached through the menu with scripted
-// pads (Match.Play), then the rules they rest on. Players are placed by position to keep the
-// fights short; every action goes through the pads.
+// The match scenes, each reached through the menu with scripted pads (Match.Play), then the
+// rules they rest on. Players are placed by position to keep the fights short; every action goes
+// through the pads.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -31,7 +31,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G1_MatchStart_TutorialJoin_Countdown_SkinsPadsAbsentPlayersAndScoreUi()
+	public void MatchStart_TutorialJoin_Countdown_SkinsPadsAbsentPlayersAndScoreUi()
 	{
 		WinState win = Match.Play(2, 3, tutorial: true);
 		Host.Wait(0.5f);
@@ -92,7 +92,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_PlayerControl_MoveJumpDashBlockTaunt_PauseResumeQuit()
+	public void PlayerControl_MoveJumpDashBlockTaunt_PauseResumeQuit()
 	{
 		Match.Fight(4);
 		Assert.False(Playing("Tutorial", "Tut"));
@@ -181,7 +181,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_Deathmatch_KillScoresAndRespawnsAfterTwoSeconds_HalfwayBeam_WinThenResults()
+	public void Deathmatch_KillScoresAndRespawnsAfterTwoSeconds_HalfwayBeam_WinThenResults()
 	{
 		WinState win = Match.Fight(2, 2, "DMScore\t3\n");
 		KillRight(1, 2);
@@ -322,7 +322,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G4_TeamDeathmatch_KillsOnlyAcrossTeams_WipedTeamLosesTheRound_FirstToTheScoreWins()
+	public void TeamDeathmatch_KillsOnlyAcrossTeams_WipedTeamLosesTheRound_FirstToTheScoreWins()
 	{
 		WinState win = Match.Fight(3, 4, "TDMScore\t2\n");
 		Assert.Equal(new[] { 0, 0, 1, 1 }, Enumerable.Range(1, 4).Select(n => Match.Db(n).team));
@@ -368,7 +368,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G5_KingOfTheHill_LoneCaptureCountsDown_ContestPauses_CaptureScoresAndMovesTheHill()
+	public void KingOfTheHill_LoneCaptureCountsDown_ContestPauses_CaptureScoresAndMovesTheHill()
 	{
 		WinState win = Match.Fight(1, 2, "KOTHScore\t2\n");
 		GameObject hill = GameObject.Find("Hill(Clone)");
@@ -410,7 +410,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G6_CrystalHunt_DropsCarriedPlusOne_NearestPicksUp_BankedOnlyWhenCarried()
+	public void CrystalHunt_DropsCarriedPlusOne_NearestPicksUp_BankedOnlyWhenCarried()
 	{
 		WinState win = Match.Fight(4, 2, "CHScore\t2\n");
 		GameObject[] crystals() { return Engine.SceneObjects.Where(g => g.name == "Crystal(Clone)").ToArray(); }
@@ -457,7 +457,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G7_Soccer_DashStrikesBlockStops_GoalCreditedToTheStriker_FirstTeamToTheScoreWins()
+	public void Soccer_DashStrikesBlockStops_GoalCreditedToTheStriker_FirstTeamToTheScoreWins()
 	{
 		WinState win = Match.Fight(6);
 		Rigidbody ball = GameObject.Find("Ball").GetComponent<Rigidbody>();
@@ -501,7 +501,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G8_Juggernaut_HitsCountDownTheTargetsTen_TheLastHitKillsAndScores()
+	public void Juggernaut_HitsCountDownTheTargetsTen_TheLastHitKillsAndScores()
 	{
 		WinState win = Match.Fight(7);
 		KillRight(1, 2);
@@ -524,7 +524,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G9_Tutorial_TargetsCanBeDashed_EveryPlayerIsKilledEachGameTimerTime()
+	public void Tutorial_TargetsCanBeDashed_EveryPlayerIsKilledEachGameTimerTime()
 	{
 		WinState win = Match.Fight(8);
 		Assert.False(Host.FindAny("P1UI").activeInHierarchy);
@@ -552,7 +552,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G11_APadLostInAMatch_ShowsTheMessageAndPauses_AReturnsToTheMenu()
+	public void APadLostInAMatch_ShowsTheMessageAndPauses_AReturnsToTheMenu()
 	{
 		WinState win = Match.Fight(2);
 		Transform message = Host.FindAny("UserChange").transform;

@@ -1,6 +1,5 @@
-// The menu, scene 0: jobs M1-M8 of PLAN.md through the scene the example builds, with gamepads
-// driven through the InControl replacement and what the screen shows read back; then the rules
-// they rest on.
+// The menu, scene 0, through the scene the example builds, with gamepads driven through the
+// InControl replacement and what the screen shows read back; then the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -78,7 +77,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M1_IntroThenTitle_YOpensMainMenu_FourthBTogglesMustaches()
+	public void IntroThenTitle_YOpensMainMenu_FourthBTogglesMustaches()
 	{
 		prefs = Harness.Fresh(0);
 		Host.Attach(1);
@@ -115,7 +114,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M2_MainMenu_RowsWrap_AOpensTheRow_BBackToTitle()
+	public void MainMenu_RowsWrap_AOpensTheRow_BBackToTitle()
 	{
 		ToMainMenu();
 		Transform selector = Host.FindAny("MainMenuSelector").transform;
@@ -142,7 +141,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M3_Credits_ShowTheLines_BBackToMainMenu()
+	public void Credits_ShowTheLines_BBackToMainMenu()
 	{
 		ToMainMenu();
 		Up();
@@ -160,7 +159,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M4_Options_VolumesApplied_TutorialToggles_YDefaults()
+	public void Options_VolumesApplied_TutorialToggles_YDefaults()
 	{
 		ToOptions();
 		Assert.Equal("90%", Text("OptionMasterValue"));
@@ -197,7 +196,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M5_GameplayOptions_EachRowSteps_AOpensScoreOptions()
+	public void GameplayOptions_EachRowSteps_AOpensScoreOptions()
 	{
 		ToOptions();
 		Up();
@@ -229,7 +228,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M6_ScoreOptions_ScoreToWinOfEachMode_BBack()
+	public void ScoreOptions_ScoreToWinOfEachMode_BBack()
 	{
 		ToGameplay();
 		Up();
@@ -259,7 +258,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M7_CharacterSelect_JoinCycleLock_StartPrompt_UnplugFrees_StartOpensMaps()
+	public void CharacterSelect_JoinCycleLock_StartPrompt_UnplugFrees_StartOpensMaps()
 	{
 		ToCharacterSelect();
 		Left(1);
@@ -298,7 +297,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void M8_MapSelect_BrowseWraps_YTutorial_AConfirmsAndLoads()
+	public void MapSelect_BrowseWraps_YTutorial_AConfirmsAndLoads()
 	{
 		ToMapSelect();
 		Assert.Equal("LION'S DEN", Text("MapName"));

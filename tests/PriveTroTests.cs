@@ -5,7 +5,7 @@ using PriveTro;
 using UnityEngine;
 using Xunit;
 
-// L1: PriveTro.Data on temp files (Data logs through Debug.Log, so it joins the engine collection).
+// PriveTro.Data on temp files (Data logs through Debug.Log, so it joins the engine collection).
 [Collection("Engine")]
 public class DataTests : IDisposable
 {
@@ -52,7 +52,7 @@ public class DataTests : IDisposable
 	}
 }
 
-// L2: PriveTro.Search over scene objects.
+// PriveTro.Search over scene objects.
 [Collection("Engine")]
 public class SearchTests
 {
@@ -146,7 +146,7 @@ public class SearchTests
 	}
 }
 
-// L3: PriveTro.StringHandling.ArrayToString.
+// PriveTro.StringHandling.ArrayToString.
 [Collection("Engine")]
 public class StringHandlingTests
 {

@@ -3,7 +3,7 @@ using InControl;
 using UnityEngine;
 using Xunit;
 
-// R1: the results scene (5) as the example builds it, with Global as a finished match leaves it.
+// The results scene (5) as the example builds it, with Global as a finished match leaves it.
 // Score rows are kills, deaths, blocks, points. The emblem sorts are stable (four entries) and
 // each is reversed, so the orders below are the ones FinalScorePickup.Start walks through.
 [Collection("Engine")]
@@ -50,7 +50,7 @@ public class ResultsTests
 	}
 
 	[Fact]
-	public void R1_TableAvatarsPodiumByPointsAndTheCrownOnTheTopScorer()
+	public void TableAvatarsPodiumByPointsAndTheCrownOnTheTopScorer()
 	{
 		int[,] s = { { 2, 3, 1, 2 }, { 5, 1, 0, 5 }, { 3, 2, 2, 3 }, { 0, 0, 0, 0 } };
 		Results(s, playing: new[] { true, true, true, false });
